@@ -1,0 +1,9 @@
+namespace Game.Scripts.Model
+{
+    /// <summary>
+    /// Holds no state yet.
+    /// </summary>
+    public class WorldModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Identifies which of the three stores an action refers to.
+/// </summary>
+public enum PurchaseStoreType
+{
+    VipStore,
+    SubscriptionStore,
+    RegularStore
+}
