@@ -52,7 +52,7 @@ public class Breather : MonoBehaviour
 
     private IEnumerator DelayedStart()
     {
-        yield return new WaitForSecondsRealTime(StartDelay);
+        yield return new WaitForSecondsRealtime(StartDelay);
         Breath();
     }
 

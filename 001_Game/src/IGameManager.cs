@@ -1,7 +1,6 @@
 using System;
 using Core.HyperEngine.Scripts.Engine;
 using Assets.Core.HyperEngine.Scripts.Meta;
-using Game.ElroTec.Scripts.Utilities;
 
 /// <summary>
 /// Access to paid coins, block energy and the VIP subscription.

@@ -48,7 +48,7 @@ public class ScaleAppearance : MonoBehaviour
         {
             // Sub-objects appear one after another, spreading _fullAppearanceDuration evenly, e.g.
             // 0.5 s over 5 gives 0.1 s steps, in unscaled time.
-            yield return new WaitForSecondsRealTime(_fullAppearanceDuration / _subObjectsScale.Length);
+            yield return new WaitForSecondsRealtime(_fullAppearanceDuration / _subObjectsScale.Length);
             // Sub-objects grow to unit scale, not their authored scale.
             LeanTween.scale(_subObjectsScale[i], Vector3.one, _duration).setEase(ease).setIgnoreTimeScale(_ignoreTimeScale);
         }

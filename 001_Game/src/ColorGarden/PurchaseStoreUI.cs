@@ -201,14 +201,14 @@ namespace ColorGarden
             gameObject.SetActive(true);
             
             AnalyticsManager.SendPurchaseStorePopupEvent(AnalyticsPurchaseStorePopupAction.Open,
-                _userModel.IsVIPSubscribed ? PurchaseStoreType.VIP : PurchaseStoreType.Regular, triggeredBy);
+                _userModel.IsVIPSubscribed ? PurchaseStoreType.VipStore : PurchaseStoreType.RegularStore, triggeredBy);
         }
 
         public void Close()
         {
             gameObject.SetActive(false);
             AnalyticsManager.SendPurchaseStorePopupEvent(AnalyticsPurchaseStorePopupAction.Close,
-                _userModel.IsVIPSubscribed ? PurchaseStoreType.VIP : PurchaseStoreType.Regular, _triggeredBy);
+                _userModel.IsVIPSubscribed ? PurchaseStoreType.VipStore : PurchaseStoreType.RegularStore, _triggeredBy);
             Closed?.Invoke();
         }
     }

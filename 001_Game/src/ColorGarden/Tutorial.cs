@@ -246,7 +246,7 @@ namespace ColorGarden
 		private IEnumerator LookForUncompletedTiles()
 		{
 			// Real-time waits keep the hint running even if Time.timeScale is changed.
-			yield return new WaitForSecondsRealTime(2);
+			yield return new WaitForSecondsRealtime(2);
 			
 			var buttons = _gameTileSelectorTutorial.GetTileButtons();
 			if (buttons == null || buttons.Count == 0)
@@ -268,7 +268,7 @@ namespace ColorGarden
 				yield break;
 			}
 			
-			yield return new WaitForSecondsRealTime(.5f);
+			yield return new WaitForSecondsRealtime(.5f);
 
 			if (button == null || !button.IsActiveAndEnabled || button.IsSelected)
 			{

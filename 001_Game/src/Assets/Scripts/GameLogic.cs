@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using ColorGarden;
 using Game.ElroTec.Scripts.Common;
 using Game.ElroTec.Scripts.Data;
+using Assets.Game.ElroTec.LevelEditor2.Scripts.Data;
+using Assets.Game.Scripts.Data;
 
 using Game.Scripts.Model;
 
@@ -55,9 +57,9 @@ namespace Assets.Scripts
         private void InitMapAndBlocks()
         {
             //map is always the same and not dependent on config
-            BlockContainerData blockListDescription = new BlockContainerData();
+            BlocksMetaDataContainer blockListDescription = new BlocksMetaDataContainer();
             
-            blockListDescription._blocks = new Dictionary<int, BlockData>();
+            blockListDescription._blocks = new Dictionary<int, BlockMetaData>();
                 
             // convert Array to the dictionary for better performance
             foreach (var blockData in BlockManager.instance.BlocksMetadata)
@@ -115,6 +117,7 @@ namespace Assets.Scripts
         private void Start()
         {
             _gameModel.OnMapDataIsLoaded += OnMapDataLoaded;
+            _gameModel.LoadLastPlayedWorld();
         }
     }
  

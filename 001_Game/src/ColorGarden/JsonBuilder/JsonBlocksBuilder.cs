@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Game.ElroTec.Scripts.Data;
+using Assets.Game.ElroTec.LevelEditor2.Scripts.Data;
 using Game.ElroTec.Scripts.EtoE2Migration;
 using JellyTools.Utils;
 using UnityEngine;

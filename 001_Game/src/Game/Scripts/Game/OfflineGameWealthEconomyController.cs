@@ -1,4 +1,5 @@
 using System;
+using Assets.Core.HyperEngine.Scripts.Meta;
 using Game.Scripts.Data;
 using Infra.Controllers.Core;
 using UnityEngine;
@@ -178,7 +179,7 @@ namespace Game.Scripts.Game
                 GameManager.instance.GetBlockEnergy().Amount,
                 MonoSingleton<global::Game.Scripts.UI.GameTopPanel.TopPanelView>.instance.MaxEnergyAmount);
 
-            GameManager.instance.UpdateBlockEnergyAmount(energy, analyticDataSource: "FreeEconomy/OfflineCollectedBlockPackages");
+            GameManager.instance.UpdateBlockEnergyAmount(energy, BlockEnergyType.Shared, TriggeredByBlockEnergy.OfflineUpdateEnergyTrigger);
         }
 
         protected override void OnStart()

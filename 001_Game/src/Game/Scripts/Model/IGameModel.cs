@@ -1,5 +1,5 @@
 using Assets.Core.HyperEngine.Scripts.Meta;
-using Assets.Game.ElroTec.Scripts.Data;
+using Assets.Game.ElroTec.LevelEditor2.Scripts.Data;
 using ColorGarden;
 using Core.HyperEngine.Scripts.Engine;
 using Game.ElroTec.Scripts.Data;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Assets.Game.ElroTec.LevelEditor2.Scripts.Types;
 using Newtonsoft.Json;
+using UnityEngine;
 
 namespace Assets.Game.Scripts.Data
 {
@@ -19,11 +20,15 @@ namespace Assets.Game.Scripts.Data
 
         [JsonProperty] public List<string> ImageFileNames { get; }
 
+        public List<string> ImageFileNamesJSON => ImageFileNames;
+
         [JsonProperty] public BlockCategoryType Category;
 
         [JsonProperty] public BlockSizeType Size;
 
         [JsonProperty] public bool IsVIP;
+
+        public Texture2D GetTextureAt(int index) => Resources.Load<Texture2D>(ImageFileNames[index]);
 
         public BlockMetaData(int id)
         {

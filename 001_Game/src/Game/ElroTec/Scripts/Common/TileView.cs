@@ -32,8 +32,7 @@ namespace Game.ElroTec.Scripts.Common
         {
             get
             {
-                // Each read moves and activates the animated coin; it is null unless created
-                // elsewhere.
+                // Each read moves and activates the animated coin made in Start.
                 _animatedCoin.transform.localPosition = _harvestingCoinIcon.transform.position;
                 _animatedCoin.SetActive(true);
                 return _animatedCoin;
@@ -51,6 +50,8 @@ namespace Game.ElroTec.Scripts.Common
             // Clicks on pixels with alpha below 0.1 are ignored, so transparent parts of the tile
             // do not catch input.
             _hitTestImage.alphaHitTestMinimumThreshold = 0.1f;
+            _animatedCoin = Instantiate(_animatedCoinPrefub, transform);
+            _animatedCoin.SetActive(false);
         }
 
         public void SetVIPState(bool locked)
@@ -76,17 +77,17 @@ namespace Game.ElroTec.Scripts.Common
             base.OnPointerClick(eventData);
         }
 
-        public virtual void OnPointerEnter(PointerEventData eventData)
+        public override void OnPointerEnter(PointerEventData eventData)
         {
         }
 
-        public void OnBeginDrag(PointerEventData eventData)
+        public override void OnBeginDrag(PointerEventData eventData)
         {
             // Stops any coasting pan so the new drag starts from rest.
             Panner.instance.StopDragCoroutine();
         }
 
-        public virtual void OnDrag(PointerEventData eventData)
+        public override void OnDrag(PointerEventData eventData)
         {
             if (Panner.instance == null)
                 return;
@@ -95,7 +96,7 @@ namespace Game.ElroTec.Scripts.Common
             _isInDrag = true;
         }
 
-        public virtual void OnEndDrag(PointerEventData eventData)
+        public override void OnEndDrag(PointerEventData eventData)
         {
             _isInDrag = false;
         }

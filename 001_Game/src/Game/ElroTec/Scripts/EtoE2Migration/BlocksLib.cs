@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Game.ElroTec.Scripts.Data;
+using Assets.Game.Scripts.Data;
 using JellyTools.Utils;
 using UnityEngine;
 
@@ -9,19 +9,19 @@ namespace Game.ElroTec.Scripts.EtoE2Migration
     public class BlocksLib : ScriptableObject
     {
         [SerializeField] 
-        public List<BlockData> BlockList;
+        public List<BlockMetaData> BlockList;
         
         public TextAsset FromJson;
         
         public class FromJsonTransition
         {
-            public Dictionary<string, BlockData> _blocks;
+            public Dictionary<string, BlockMetaData> _blocks;
         }
 
         [ContextMenu("Deserialize")]
         public void DeserializeFromJson()
         {
-            BlockList = new List<BlockData>();
+            BlockList = new List<BlockMetaData>();
             var fromJsonTransition = JsonUtil.Deserialize<FromJsonTransition>(FromJson.text);
             foreach (var block in fromJsonTransition._blocks)
             {

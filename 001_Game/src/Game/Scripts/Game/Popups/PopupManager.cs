@@ -1,4 +1,3 @@
-using Game.ElroTec.Scripts.Utilities;
 using UnityEngine;
 
 namespace Game.Scripts.Game.Popups

@@ -1,19 +1,12 @@
 using System;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Game.ElroTec.Scripts.Common;
-using Game.ElroTec.Scripts.Common.UI.UIAppearance;
 using Infra.AudioManager;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Game.Scripts.UI.Game
 {
-    public interface ITileBackButtonView : IView
-    {
-        event Action Clicked;
-        RectTransform Transform { get; }
-    }
-
     /// <summary>
     /// This is actually BackButton, but to make it easier for tutorial to focus on it, it's called as TileBackButtonView.
     /// </summary>

@@ -1,6 +1,7 @@
 using System;
 using Game.ElroTec.Scripts.Common;
 using Infra.AudioManager;
+using UnityEngine;
 
 namespace Game.Scripts.UI.Game
 {
@@ -10,5 +11,6 @@ namespace Game.Scripts.UI.Game
     public interface ITileBackButtonView :IAnimatedView, IViewAudioRequester
     {
         event Action Clicked;
+        RectTransform Transform { get; }
     }
 }

@@ -7,13 +7,6 @@ using Infra.AudioManager;
 
 namespace Game.Scripts.UI.GameTopPanel
 {
-    public interface IBlockBoxView
-    {
-        string TimeValue { get; set; }
-        int BlockEnergyAmount { get; }
-        event Action AddMoreCoinsClicked;
-    }
-
     /// <summary>
     /// Energy counter with a refill timer; it also supplies the icon point used as a curve target
     /// for flying rewards.

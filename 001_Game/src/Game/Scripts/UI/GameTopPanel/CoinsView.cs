@@ -9,15 +9,6 @@ using Infra.AudioManager;
 
 namespace Game.Scripts.UI.GameTopPanel
 {
-    public interface ICoinsView
-    {
-        event Action CollectHarvestedCoinsClicked;
-        event Action AddMoreCoinsClicked;
-        double CoinAmount { set; }
-        double CoinPerMin { set; }
-        RectTransform CollectButton { get; }
-    }
-
     /// <summary>
     /// Shows the coin balance, the hourly income and a collect state that switches between a
     /// countdown and a ready button.

@@ -1,6 +1,5 @@
 using System;
 using ColorGarden;
-using ColorGarden.Tiles;
 using Core.HyperEngine.Scripts.Engine;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Game.ElroTec.Scripts.Common;

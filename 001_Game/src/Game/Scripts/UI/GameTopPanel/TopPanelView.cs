@@ -2,27 +2,16 @@ using System;
 using System.Linq;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Assets.Scripts;
-using Assets.Scripts.Database;
 using Assets.Scripts.UI;
 using ColorGarden;
-using Infra;
 using Infra.AtoB;
 using Infra.AudioManager;
-using Infra.HyperPlatform.Common;
-using Infra.HyperPlatform.Scripts.Services;
-using Infra.HyperPlatform.Scripts.Services.Remote;
-using Infra.UI;
-using Infra.UI.Behaviors.Overlayer;
-using Infra.UI.Scripts.Messages;
 using Core.HyperEngine.Scripts.Engine;
-using Core.HyperEngine.Scripts.Generator;
 using Game.ElroTec.Scripts.Common;
 using Game.ElroTec.Scripts.Data;
 using Game.Scripts.Data;
 using Game.Scripts.Game;
 using Game.Scripts.Model;
-using Game.Scripts.Services.Analytics;
-using Game.Scripts.Services.RewardServices;
 using UnityEngine;
 using UnityEngine.Assertions;
 using Zenject;
@@ -241,7 +230,8 @@ namespace Game.Scripts.UI.GameTopPanel
 
             // A premium tile is only gated while its height still has incomplete levels; once they
             // are all done it opens like any other tile.
-            if (!GameLogic.instance.GameModel.CurrentLevelState.AllLevelsCompleted(currentTileData.Height) &&
+            var tileState = _gameModel.GetTileState(GameLogic.instance.GameModel.CurrentMapDescription.id, coords);
+            if (!tileState.AllLevelsCompleted(currentTileData.Height) &&
                 currentTileData.IsVIP && !_userModel.IsVIPSubscribed)
                 VipPopupShown?.Invoke($"Pressed premium level");
             else if (isTileBoughByEnergy)
@@ -494,10 +484,10 @@ namespace Game.Scripts.UI.GameTopPanel
         public AtoBDataExtended PrepareDataToAnimate(GameObject rewardPrefub, int count, RewardType type)
         {
             var data = new AtoBDataExtended();
-            // Gold rewards fly to the coin counter, every other reward type to the energy counter.
+            // Coin rewards fly to the coin counter, every other reward type to the energy counter.
             data.segment = AtoBUtiles.CalculateSegment(
                 _startAnimationPoint,
-                type == RewardType.Gold ? _finishCoinAnimationPoint : _finishEnergyAnimationPoint,
+                type == RewardType.Coins ? _finishCoinAnimationPoint : _finishEnergyAnimationPoint,
                 Camera.main, 5f);
             data.count = count;
             data.movingObject = rewardPrefub;

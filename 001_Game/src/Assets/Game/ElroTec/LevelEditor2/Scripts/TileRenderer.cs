@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Game.ElroTec.Scripts.Data;
+using Assets.Game.ElroTec.LevelEditor2.Scripts.Data;
+using Assets.Game.Scripts.Data;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -111,7 +112,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
         /// <summary>
         /// For example a 2x2x1 tile at scale 1 needs (2+2)*128 = 512 by (2+2+2)*74 = 444 pixels.
         /// </summary>
-        private static Vector2Int GetTilePixelDimensions(TileMapData tileData, float scale)
+        private static Vector2Int GetTilePixelDimensions(TileData tileData, float scale)
         {
             // Get needed width
             var width = (tileData.Width + tileData.Depth) * BlockDeltaX * scale;
@@ -125,7 +126,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
         /// <summary>
         /// The map size adds up every tile's block extent, plus room for one tile's height.
         /// </summary>
-        public static RenderTexture GenerateMapTexture(Assets.Game.ElroTec.Scripts.Data.MapData mapData, out Vector2Int resultingDimensions, float scale = 1f)
+        public static RenderTexture GenerateMapTexture(MapData mapData, out Vector2Int resultingDimensions, float scale = 1f)
         {
             // Get needed width
             var width = ((mapData.Width * mapData.TileBlockWidth) + (mapData.Depth * mapData.TileBlockDepth)) * BlockDeltaX * scale;
@@ -156,7 +157,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
         /// Stores the state for the grey-out check. The texture belongs to the caller, who must
         /// release it.
         /// </summary>
-        public static RenderTexture GenerateTileTexture(ColorGarden.TileState state, TileMapData tileData, out Vector2Int resultingDimensions, int? heightLayer = null, Vector3Int? mouseBlock = null, float scale = 1f)
+        public static RenderTexture GenerateTileTexture(ColorGarden.TileState state, TileData tileData, out Vector2Int resultingDimensions, int? heightLayer = null, Vector3Int? mouseBlock = null, float scale = 1f)
         {
             currentTileState = state;
             resultingDimensions = GetTilePixelDimensions(tileData, scale);
@@ -168,7 +169,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
             return renderTexture;
         }
 
-        private static void DrawTileTexture(TileMapData tileData, Vector2Int dimensions, Vector3Int? mouseBlock, int? heightLayer, float scale)
+        private static void DrawTileTexture(TileData tileData, Vector2Int dimensions, Vector3Int? mouseBlock, int? heightLayer, float scale)
         {
             // With a heightLayer given, only layers up to it are drawn; otherwise every layer is.
             var heightBounds = heightLayer.HasValue ? heightLayer.Value : tileData.Height - 1;
@@ -189,7 +190,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
                         var material = needGrayScale ? GrayScaleMaterialOff : GrayScaleMaterialOn;
                         var blockId = tileData.GetBlockId(x, y, z);
                         // Ids that were never baked are skipped without a warning.
-                        if (blockId == BlockData.Empty.Id || !BakedTextureData.TryGetValue(blockId, out var blockTextureData))
+                        if (blockId == BlockMetaData.Empty.Id || !BakedTextureData.TryGetValue(blockId, out var blockTextureData))
                             continue;
 
                         DrawBlock(x, y, z, tileData, dimensions, blockTextureData, scale, material);
@@ -208,7 +209,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
                 .FirstOrDefault(c => c.x == x && c.y == y && c.z == z) != null;
         }
 
-        private static void DrawBlock(int x, int y, int z, TileMapData tileData, Vector2Int dimensions, BlockTextureData blockData, float scale, Material mat = null)
+        private static void DrawBlock(int x, int y, int z, TileData tileData, Vector2Int dimensions, BlockTextureData blockData, float scale, Material mat = null)
         {
             // Picks a random variant each draw, so one tile can look different between renders.
             var texture = Random.Range(0, blockData.Textures.Length);
@@ -233,7 +234,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
             Graphics.DrawTexture(new Rect(finalX, finalY, fullBlockWidth, blockHeight), blockTex, mat);
         }
 
-        private static void DrawMapTexture(TileMapData tileData, Vector2Int dimensions, int blockOffsetX, int blockOffsetY, int tileHeightOffset)
+        private static void DrawMapTexture(TileData tileData, Vector2Int dimensions, int blockOffsetX, int blockOffsetY, int tileHeightOffset)
         {
             // Get the bounds for each block
             var heightBounds = tileData.Height - 1;
@@ -253,7 +254,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
                         var blockIndex = blockPosition.Id;
                         var blockHeight = BlockHeight;
                         var fullBlockWidth = BlockWidth;
-                        if (blockIndex != BlockData.Empty.Id)
+                        if (blockIndex != BlockMetaData.Empty.Id)
                         {
                             if (BakedTextureData.TryGetValue(blockIndex, out var blockTextureData))
                             {
@@ -301,9 +302,9 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
         /// Copies only block ids into a fresh tile, dropping per-block offsets, then renders at 0.3
         /// scale.
         /// </summary>
-        public static RenderTexture GenerateTileTexture(ColorGarden.TileState state, TileMapData data)
+        public static RenderTexture GenerateTileTexture(ColorGarden.TileState state, TileData data)
         {
-            var tempData = TileMapData.GenerateNewTile(data.Width, data.Depth, data.Height, 1);
+            var tempData = TileData.GenerateNewTile(data.Width, data.Depth, data.Height, 1);
 
             for (var x = 0; x < data.Width; x++)
             {
@@ -326,7 +327,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
         /// Bakes once until ClearBake runs; later calls with new ids are ignored. A non-null blocks
         /// list with a null usedBlockIds throws.
         /// </summary>
-        public static void BakeBlockTextures(Material grayScaleMaterialOn, Material grayScaleMaterialOff, List<BlockData> blocks = null, IEnumerable<int> usedBlockIds = null)
+        public static void BakeBlockTextures(Material grayScaleMaterialOn, Material grayScaleMaterialOff, List<BlockMetaData> blocks = null, IEnumerable<int> usedBlockIds = null)
         {
             if (_isBaked || blocks == null) return;
             GrayScaleMaterialOn = grayScaleMaterialOn;

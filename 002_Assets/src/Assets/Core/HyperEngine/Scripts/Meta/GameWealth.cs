@@ -53,7 +53,9 @@ namespace Assets.Core.HyperEngine.Scripts.Meta
 
     public enum BlockEnergyType
     {
-        Package
+        Package,
+        Free,
+        Shared
     }
 
     [JsonObject]

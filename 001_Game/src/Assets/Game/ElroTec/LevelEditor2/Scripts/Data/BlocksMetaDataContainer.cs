@@ -13,14 +13,14 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts.Data
     [JsonObject(MemberSerialization.OptIn)]
     public class BlocksMetaDataContainer
     {
-        [JsonProperty] private Dictionary<int, BlockMetaData> _blocks;
+        [JsonProperty] public Dictionary<int, BlockMetaData> _blocks;
         /// <summary>
         /// Not serialized; recovered lazily from the highest saved key on first use.
         /// </summary>
         private int? _lastUsedId;
 
         [JsonConstructor]
-        private BlocksMetaDataContainer()
+        public BlocksMetaDataContainer()
         {
         }
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using ColorGarden;
 using Newtonsoft.Json;
 
 namespace Assets.Game.ElroTec.LevelEditor2.Scripts.Data
@@ -8,7 +10,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts.Data
     [JsonObject(MemberSerialization.OptIn)]
     public class MapData
     {
-        [JsonProperty] private TileData[,] _tiles;
+        [JsonProperty] public TileData[,] _tiles;
 
         [JsonProperty] public string Name { get; private set; }
 
@@ -21,6 +23,10 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts.Data
         [JsonProperty] public int TileBlockDepth { get; private set; }
 
         [JsonProperty] public int TileBlockHeight { get; private set; }
+
+        [JsonProperty] public int RequiredStarsAmount { get; private set; }
+
+        [JsonProperty] public List<ProductPair> ProductPrices { get; private set; } = new List<ProductPair>();
         
         /// <summary>
         /// Example: 4 tiles of 8 blocks give 32 block columns.

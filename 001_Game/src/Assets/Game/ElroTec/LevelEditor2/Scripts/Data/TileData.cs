@@ -12,13 +12,15 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts.Data
         /// <summary>
         /// Indexed [x, y, z] with y as height and z as depth, matching the allocation below.
         /// </summary>
-        [JsonProperty] private BlockPlacementData[,,] _blocks;
+        [JsonProperty] public BlockPlacementData[,,] _blocks;
 
         [JsonProperty] public int Width { get; private set; }
 
         [JsonProperty] public int Depth { get; private set; }
 
         [JsonProperty] public int Height { get; private set; }
+
+        [JsonProperty] public bool IsVIP { get; private set; }
         
         /// <summary>
         /// Not serialized; editor selection only.

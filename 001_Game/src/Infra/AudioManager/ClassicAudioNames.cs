@@ -1,0 +1,7 @@
+namespace Infra.AudioManager
+{
+    public static class ClassicAudioNames
+    {
+        public const string ButtonClicked = "ButtonClicked";
+    }
+}

@@ -1,0 +1,106 @@
+// Stand-in for the Unity engine's PlayerPrefs, kept in PlayerPrefs.json under Application.persistentDataPath.
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+    public static class PlayerPrefs
+    {
+        private class Store
+        {
+            public Dictionary<string, int> Ints = new Dictionary<string, int>();
+            public Dictionary<string, float> Floats = new Dictionary<string, float>();
+            public Dictionary<string, string> Strings = new Dictionary<string, string>();
+        }
+
+        private static Store _store;
+        private static string _loadedFrom;
+
+        private static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
+        private static Store Current
+        {
+            get
+            {
+                var path = FilePath;
+                if (_store == null || _loadedFrom != path)
+                {
+                    _loadedFrom = path;
+                    _store = File.Exists(path) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(path)) ?? new Store() : new Store();
+                }
+                return _store;
+            }
+        }
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            return Current.Ints.TryGetValue(key, out var value) ? value : defaultValue;
+        }
+
+        public static float GetFloat(string key, float defaultValue = 0f)
+        {
+            return Current.Floats.TryGetValue(key, out var value) ? value : defaultValue;
+        }
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            return Current.Strings.TryGetValue(key, out var value) ? value : defaultValue;
+        }
+
+        public static void SetInt(string key, int value)
+        {
+            Remove(key);
+            Current.Ints[key] = value;
+            Save();
+        }
+
+        public static void SetFloat(string key, float value)
+        {
+            Remove(key);
+            Current.Floats[key] = value;
+            Save();
+        }
+
+        public static void SetString(string key, string value)
+        {
+            Remove(key);
+            Current.Strings[key] = value;
+            Save();
+        }
+
+        public static bool HasKey(string key)
+        {
+            var store = Current;
+            return store.Ints.ContainsKey(key) || store.Floats.ContainsKey(key) || store.Strings.ContainsKey(key);
+        }
+
+        public static void DeleteKey(string key)
+        {
+            Remove(key);
+            Save();
+        }
+
+        public static void DeleteAll()
+        {
+            _store = new Store();
+            _loadedFrom = FilePath;
+            Save();
+        }
+
+        public static void Save()
+        {
+            var store = Current;
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(store, Formatting.Indented));
+        }
+
+        private static void Remove(string key)
+        {
+            var store = Current;
+            store.Ints.Remove(key);
+            store.Floats.Remove(key);
+            store.Strings.Remove(key);
+        }
+    }
+}
