@@ -173,7 +173,7 @@ namespace Example
             EngineHost.SetField(store, "_viewAudioLink", store.gameObject.AddComponent<ViewAudioLink>());
             foreach (var (field, productId) in StoreItems)
             {
-                var item = Add<PurchaseStoreItem>(field.Substring(1, 1).ToUpper() + field.Substring(2), store.transform);
+                var item = Add<PurchaseStoreItem>(field.Substring(1, 1).ToUpper() + field.Substring(2).Replace("Package", ""), store.transform);
                 EngineHost.SetField(store, field, item);
                 BuyButton(item.transform, "BuyButton", isVip ? productId + ".vip" : productId, store.OnPurchaseCompleted, store.OnPurchaseFailed);
             }

@@ -1,10 +1,11 @@
 // The host example: starts the game as Unity would, drives frames and delivers input, one command a line.
 using System;
-using System.Collections.Generic;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -28,13 +29,26 @@ namespace Example
             RunFrames(FrameTime);
             var input = args.Length > 1 ? new StreamReader(args[1]) : Console.In;
             string line;
-            while ((line = input.ReadLine()) != null && Execute(line))
+            while ((line = input.ReadLine()) != null && TryExecute(line))
             {
                 RunFrames(FrameTime);
             }
 
             EngineHost.Reset();
             return 0;
+        }
+
+        private static bool TryExecute(string line)
+        {
+            try
+            {
+                return Execute(line);
+            }
+            catch (ArgumentException exception)
+            {
+                Console.WriteLine(exception.Message);
+                return true;
+            }
         }
 
         /// <summary>
@@ -70,7 +84,12 @@ namespace Example
                 case "menu":
                     var target = UnityEngine.Object.FindObjectsOfType<UnityEngine.Object>(true).First(o => o.GetType().Name == words[1]);
                     var result = EngineHost.InvokeContextMenu(target, words[2]);
-                    Console.WriteLine(result ?? (target is ScriptableObject ? JsonUtility.ToJson(target) : "done"));
+                    Console.WriteLine(result ?? "done");
+                    foreach (var list in target.GetType().GetFields().Where(f => typeof(ICollection).IsAssignableFrom(f.FieldType)))
+                    {
+                        Console.WriteLine($"{list.Name}: {JsonConvert.SerializeObject(list.GetValue(target))}");
+                    }
+
                     break;
                 case "screen":
                     PrintScreen();
@@ -118,6 +137,12 @@ namespace Example
                 if (text != null && !string.IsNullOrEmpty(text.text))
                 {
                     Console.WriteLine($"{EngineHost.PathOf(gameObject)}: {text.text}");
+                }
+
+                var image = gameObject.GetComponent<Image>();
+                if (image != null && image.sprite != null)
+                {
+                    Console.WriteLine($"{EngineHost.PathOf(gameObject)}: [{image.sprite.name}]");
                 }
             }
 
