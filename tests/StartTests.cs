@@ -20,5 +20,20 @@ namespace ColorGarden.Tests
             Assert.Equal(12, tiles.Count);
             Assert.Equal("World1", GameLogic.instance.GameModel.CurrentMapDescription.id);
         }
+
+        [Fact]
+        public void SecondStartContinuesTheSavedProgress()
+        {
+            StartGame();
+            GameManager.instance.UpdateCoinsAmount(1234);
+            GameLogic.instance.NavigateWorld(NavigationButtonSign.Right);
+            Frames(2);
+            EngineHost.Reset();
+
+            StartGame(1);
+
+            Assert.Equal(1234, GameManager.instance.GetPaidCoinsAmount());
+            Assert.Equal("Summer Orchard", Scene<WorldNavigationBar>().WorldTitle);
+        }
     }
 }

@@ -145,7 +145,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
                 for (var z = 0; z < mapData.Depth; z++)
                 {
                     var invertedZ = mapData.Depth - z - 1;
-                    DrawMapTexture(mapData.GetTile(x, z), resultingDimensions, x * mapData.TileBlockWidth, z * mapData.TileBlockDepth, invertedZ * mapData.TileBlockDepth);
+                    DrawMapTexture(mapData.GetTile(x, z), resultingDimensions, x * mapData.TileBlockWidth, z * mapData.TileBlockDepth, invertedZ * mapData.TileBlockDepth, scale);
                 }
             }
 
@@ -234,7 +234,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
             Graphics.DrawTexture(new Rect(finalX, finalY, fullBlockWidth, blockHeight), blockTex, mat);
         }
 
-        private static void DrawMapTexture(TileData tileData, Vector2Int dimensions, int blockOffsetX, int blockOffsetY, int tileHeightOffset)
+        private static void DrawMapTexture(TileData tileData, Vector2Int dimensions, int blockOffsetX, int blockOffsetY, int tileHeightOffset, float scale)
         {
             // Get the bounds for each block
             var heightBounds = tileData.Height - 1;
@@ -264,9 +264,9 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
                                 fullBlockWidth = blockTextureData.Width[textures];
                                 var finalxPos = (x + blockOffsetX + z + blockOffsetY) * BlockDeltaX + blockPosition.XOffset;
                                 var finalyPos = (x + blockOffsetX + tileHeightOffset + tileData.Depth - z - 1 + y * 2) * BlockDeltaY + blockPosition.YOffset;
-                                // Unlike DrawBlock, there is no division by scale here, so the
-                                // flip is exact only at scale 1.
-                                finalyPos = dimensions.y - blockHeight - finalyPos;
+                                // As in DrawBlock, dimensions are divided by scale because the
+                                // modelview already scales by it.
+                                finalyPos = dimensions.y / scale - blockHeight - finalyPos;
                                 Graphics.DrawTexture(new Rect(finalxPos, finalyPos, fullBlockWidth, blockHeight), blockTex);
                             }
                         }
