@@ -59,7 +59,7 @@ namespace Example
             EngineHost.LoadScene(Build);
         }
 
-        private static void Build()
+        public static void Build()
         {
             var gameResourcesConfig = ScriptableObject.CreateInstance<GameResourcesConfig>();
             var vipSubscriptionConfig = ScriptableObject.CreateInstance<VipSubscriptionConfig>();
@@ -97,12 +97,11 @@ namespace Example
                 AudioClip.Create("PopupClose", 1, 1, 44100, false)
             });
 
-            var map = new GameObject("Map");
-            map.AddComponent<Panner>();
-            map.AddComponent<TileToScreenFitter>();
+            var garden = Add<Panner>("Garden");
+            var map = Add<TileToScreenFitter>("Map", garden.transform).gameObject;
             var tileManager = map.AddComponent<TileManager>();
             EngineHost.SetField(tileManager, "_tilePrefab", Add<TileView>("Tile", prefabs.transform));
-            var blockManager = Add<BlockManager>("BlockManager");
+            var blockManager = Add<BlockManager>("BlockManager", garden.transform);
             EngineHost.SetField(blockManager, "_blocksLib", blocksLib);
             EngineHost.SetField(blockManager, "_blockPrefab", Add<TileBlockView>("Block", prefabs.transform));
             var blockSelector = Add<BlockSelector>("BlockSelector");

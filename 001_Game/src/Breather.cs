@@ -58,6 +58,9 @@ public class Breather : MonoBehaviour
 
     private void Breath()
     {
+        if (UntilClicked && PlayerPrefs.GetInt(gameObject.name, 0) == 1)
+            return;
+
         LeanTween.scale(gameObject,
             Vector3.one * ScaleAmount, Duration).setEase(LeanTweenType.easeInOutSine).setLoopPingPong().setIgnoreTimeScale(true);
     }

@@ -74,9 +74,9 @@ public class GameManager : HyperBehaviour<BELBERELConfig>, IGameManager
 
     public void SetSubscription(bool subscribed) {
         if (subscribed == _gameModel.UserProgression.IsSubscribed) { return; }
-        TryToResetBoostCoinsPerMin(subscribed);
         IAPManager.instance.IsSubscribedAfterInit = subscribed;
         _gameModel.UserProgression.IsSubscribed = subscribed;
+        if (!subscribed) { MonoSingleton<TopPanelView>.instance.ResetBoostCoinsPerMin(); }
         
         
 
@@ -275,7 +275,7 @@ public class GameManager : HyperBehaviour<BELBERELConfig>, IGameManager
 
     public void UpdateNextEnergyRVDate(DateTime nextEnergyRVDate, string mapId)
     {
-        UpdateCoinsRVCounter(0, mapId);
+        UpdateEnergyRVCounter(0, mapId);
         
         var result = _gameModel.UserProgression.RewardVideoDates.FirstOrDefault((rv) =>
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Assets.Scripts;
@@ -43,7 +44,7 @@ public class GameUIManager : MonoSingleton<GameUIManager>
 
     private bool _isDebugPanelOpen;
 
-    public event System.Action<ScreenStates> GameSceneChanged;
+    public event Action<ScreenStates> GameSceneChanged;
 
     public string WorldNavBarTitel
     {
@@ -127,6 +128,12 @@ public class GameUIManager : MonoSingleton<GameUIManager>
             GameManager.instance.UpdateBlockEnergyAmount(energy - TileAccessEnergyCost, BlockEnergyType.Package,
                 TriggeredByBlockEnergy.AcquireTileAccessTrigger, spendEnergy: true);
             _topPanelView.UpdateEnergyAmountView(GameManager.instance.GetBlockEnergy().Amount);
+            if (energy >= _topPanelView.MaxEnergyAmount && energy - TileAccessEnergyCost < _topPanelView.MaxEnergyAmount)
+            {
+                _topPanelView.EconomyController.SetEnergyUpdateDate(
+                    DateTime.Now.AddHours(_topPanelView.GameResourcesConfig.EnergyTimerPeriod));
+            }
+
             var tileState = _gameModel.GetTileState(GameLogic.instance.GameModel.CurrentMapDescription.id, coords);
             tileState.IsBoughtByEnergy = true;
             _gameModel.SaveTile(tileState);
@@ -192,5 +199,6 @@ public class GameUIManager : MonoSingleton<GameUIManager>
         var playerProgress = PlayerProgression.ResetPlayerProgress();
         _gameModel.SetUserData(playerProgress);
         _userModel.SetUserData(playerProgress);
+        _gameModel.InitializeWorldsPersistence();
     }
 }

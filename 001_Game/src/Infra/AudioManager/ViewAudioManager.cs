@@ -18,6 +18,8 @@ namespace Infra.AudioManager
 
         private void Awake()
         {
+            // The settings popup starts closed, so the saved sound setting is applied here.
+            AudioListener.volume = PlayerPrefs.GetInt("SoundSettings", 1);
             foreach (var requester in FindObjectsOfType<MonoBehaviour>(true).OfType<IViewAudioRequester>())
             {
                 requester.ViewAudioManager = this;

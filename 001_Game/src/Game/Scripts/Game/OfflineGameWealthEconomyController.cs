@@ -177,7 +177,7 @@ namespace Game.Scripts.Game
             var energy = Mathf.Clamp((passedTimerPeriods * MonoSingleton<global::Game.Scripts.UI.GameTopPanel.TopPanelView>.instance.EnergyPerDuration) +
                                      GameManager.instance.GetBlockEnergy().Amount,
                 GameManager.instance.GetBlockEnergy().Amount,
-                MonoSingleton<global::Game.Scripts.UI.GameTopPanel.TopPanelView>.instance.MaxEnergyAmount);
+                Mathf.Max(GameManager.instance.GetBlockEnergy().Amount, MonoSingleton<global::Game.Scripts.UI.GameTopPanel.TopPanelView>.instance.MaxEnergyAmount));
 
             GameManager.instance.UpdateBlockEnergyAmount(energy, BlockEnergyType.Shared, TriggeredByBlockEnergy.OfflineUpdateEnergyTrigger);
         }
