@@ -13,7 +13,7 @@ namespace ColorGarden.Tests
         private static TopPanelView Top => TopPanelView.instance;
         private static GameManager Game => GameManager.instance;
 
-        private void StartWorld(bool vip, int stars = 1440)
+        private void StartWorld(bool vip, int stars = 1)
         {
             Application.persistentDataPath = DataPath;
             PlayerProgression.ResetPlayerProgress();

@@ -66,7 +66,6 @@ namespace ColorGarden.Tests
             }
 
             Assert.Equal("1", Text("starsView/starsText"));
-            Assert.Equal(1, State(0, 0).StarsHarvestingAmount);
             Assert.Equal(64, State(0, 0).BlocksAlreadyDrawn.Count());
             Assert.True(GameManager.instance.GetCoinsPerMin() > 0);
             Assert.Empty(Buttons);

@@ -107,6 +107,9 @@ namespace ColorGarden.Tests
             Assert.Equal((type, amount), purchased);
             Assert.Equal(500 + (type == RewardType.Coins ? amount : 0), Game.GetPaidCoinsAmount());
             Assert.Equal(5 + (type == RewardType.Energy ? amount : 0), Game.GetBlockEnergy().Amount);
+            Assert.Equal(Game.GetPaidCoinsAmount().ToString("#,0"), Text("Coins/coinAmountLabel"));
+            Assert.Equal(Game.GetBlockEnergy().Amount.ToString(), Text("BlockBox/blockEnergyAmountTxt"));
+            Assert.Contains($"\"Amount\":{Game.GetPaidCoinsAmount():0.0}", File.ReadAllText(Path.Combine(DataPath, "PlayerProgress.json")));
             Assert.Equal("Purchase completed", Text("PurchaseNotice/message"));
             Assert.False(store.gameObject.activeSelf);
         }
@@ -115,7 +118,7 @@ namespace ColorGarden.Tests
         public void CompletedSubscriptionGrantsPacksAndBoostUntilLost()
         {
             StartWorld();
-            GameLogic.instance.GameModel.GetTileState("World1", 0, 0).EarnedStars = 1440;
+            GameLogic.instance.GameModel.GetTileState("World1", 0, 0).EarnedStars = 1;
             Top.SetStars(0);
             Click("VipButton");
 

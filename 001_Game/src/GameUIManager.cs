@@ -36,6 +36,8 @@ public class GameUIManager : MonoSingleton<GameUIManager>
     [Inject] private ISettingsPopup _settingsPopup;
     [Inject] private IRateGameView _rateGameView;
     [Inject] private IDebugPanelView _debugPanelView;
+    [Inject(Id = "PurchaseStore")] private IPurchaseStoreUI _purchaseStore;
+    [Inject(Id = "PurchaseVIPStore")] private IPurchaseStoreUI _purchaseVipStore;
 
     [SerializeField] private TilePopup _tilePopup;
     [SerializeField] private VipPopup _vipPopup;
@@ -81,6 +83,8 @@ public class GameUIManager : MonoSingleton<GameUIManager>
         _bottomPanelView.Buttons.SettingsClicked += () => _settingsPopup.IsActive = true;
         _bottomPanelView.Buttons.StoreClicked += MainUI.instance.OpenStore;
         _userModel.StarsChanged += OnStarsChanged;
+        _purchaseStore.Purchased += OnPurchased;
+        _purchaseVipStore.Purchased += OnPurchased;
         _debugPanelView.OnDebugButtonClicked += OnDebugButtonClicked;
         _debugPanelView.OnAdsButtonClicked += OnAdsButtonClicked;
         _debugPanelView.OnResetButtonClicked += OnResetButtonClicked;
@@ -103,6 +107,15 @@ public class GameUIManager : MonoSingleton<GameUIManager>
         {
             _galleryView.UpdateGallery();
         }
+    }
+
+    /// <summary>
+    /// A purchase credits the wealth directly; the top panel shows and saves it.
+    /// </summary>
+    private void OnPurchased(RewardType rewardType, long amount)
+    {
+        _topPanelView.UpdateCoinsAmount(GameManager.instance.GetPaidCoinsAmount());
+        _topPanelView.UpdateEnergyAmountView(GameManager.instance.GetBlockEnergy().Amount);
     }
 
     private void OnStarsChanged()

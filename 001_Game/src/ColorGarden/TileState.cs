@@ -11,6 +11,8 @@ namespace ColorGarden
     [JsonObject(MemberSerialization.OptIn)]
     public class TileState
     {
+        private const int HarvestedCoinsPerStar = 1440;
+
         [JsonProperty] public string MapId;
         [JsonProperty] public int X;
         [JsonProperty] public int Z;
@@ -25,9 +27,9 @@ namespace ColorGarden
         public IEnumerable<Coords3D> BlocksAlreadyDrawn => _blocksAlreadyDrawn;
 
         /// <summary>
-        /// Each earned star harvests coins.
+        /// Coins the tile's stars harvest in one harvesting period.
         /// </summary>
-        public int StarsHarvestingAmount => EarnedStars;
+        public int StarsHarvestingAmount => EarnedStars * HarvestedCoinsPerStar;
 
         public bool ContainsBlock(Vector3Int coord)
         {
