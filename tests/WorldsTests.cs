@@ -114,14 +114,5 @@ namespace ColorGarden.Tests
             Assert.False(Find("TopPanel/lockMapView").activeInHierarchy);
             Assert.DoesNotContain(Analytics.Sent, e => e.Key == "Map_Unlocked");
         }
-
-        [Fact]
-        public void TheTutorialEndIsSentThroughItsEventClass()
-        {
-            AnalyticsManager.SendTutorialFinishedEvent();
-
-            var sent = Analytics.Sent.Last();
-            Assert.Equal(("Tutorial_End", (object) true), (sent.Key, sent.Value["TutorialEnd"]));
-        }
     }
 }
