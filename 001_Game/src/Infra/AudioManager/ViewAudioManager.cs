@@ -6,7 +6,7 @@ namespace Infra.AudioManager
 {
     /// <summary>
     /// Plays the named clips, one audio source per sound group, and hands itself to every view that
-    /// asks for it.
+    /// asks for it; the saved sound setting applies from the start, before settings is ever opened.
     /// </summary>
     public class ViewAudioManager : MonoBehaviour, IViewAudioManager
     {
@@ -18,7 +18,6 @@ namespace Infra.AudioManager
 
         private void Awake()
         {
-            // The settings popup starts closed, so the saved sound setting is applied here.
             AudioListener.volume = PlayerPrefs.GetInt("SoundSettings", 1);
             foreach (var requester in FindObjectsOfType<MonoBehaviour>(true).OfType<IViewAudioRequester>())
             {
