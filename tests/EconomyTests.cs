@@ -2,7 +2,6 @@ using System;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Assets.Scripts;
 using Game.Scripts.UI.GameTopPanel;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -15,10 +14,7 @@ namespace ColorGarden.Tests
 
         private void StartWorld(bool vip, int stars = 1)
         {
-            Application.persistentDataPath = DataPath;
-            PlayerProgression.ResetPlayerProgress();
-            PlayerProgression.FirstLaunch = false;
-            StartGame();
+            StartAfterTutorial();
             if (vip)
             {
                 Game.SetSubscription(true);
@@ -27,8 +23,6 @@ namespace ColorGarden.Tests
             GameLogic.instance.GameModel.GetTileState("World1", 0, 0).EarnedStars = stars;
             Top.SetStars(0);
         }
-
-        private static string Text(string path) => Find(path).GetComponent<TMP_Text>().text;
 
         private static void InRange(DateTime date, double fromSeconds, double toSeconds) =>
             Assert.InRange((date - DateTime.Now).TotalSeconds, fromSeconds, toSeconds);

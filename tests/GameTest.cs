@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Example;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,17 @@ namespace ColorGarden.Tests
             Frames(frames);
         }
 
+        /// <summary>
+        /// Starts on fresh progress whose tutorial is already done, so the world screen shows.
+        /// </summary>
+        protected void StartAfterTutorial()
+        {
+            Application.persistentDataPath = DataPath;
+            PlayerProgression.ResetPlayerProgress();
+            PlayerProgression.FirstLaunch = false;
+            StartGame();
+        }
+
         protected static void Frames(int count, float deltaTime = 1f / 30f)
         {
             for (var i = 0; i < count; i++)
@@ -30,6 +42,8 @@ namespace ColorGarden.Tests
         }
 
         protected static GameObject Find(string path) => Program.Find(path);
+
+        protected static string Text(string path) => Find(path).GetComponent<TMP_Text>().text;
 
         protected static void Click(string path)
         {

@@ -7,7 +7,6 @@ using ColorGarden.TileBuilder;
 using Game.ElroTec.Scripts.Common;
 using Game.Scripts.UI.Game;
 using Game.Scripts.UI.GameTopPanel;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.EventSystems;
@@ -25,17 +24,12 @@ namespace ColorGarden.Tests
 
         private static TileState State(int x, int z) => GameLogic.instance.GameModel.GetTileState("World1", x, z);
 
-        private static string Text(string path) => Find(path).GetComponent<TMP_Text>().text;
-
         private static IEnumerable<string> Materials(string tile) =>
             ((RenderTexture) Find(tile).GetComponent<TileView>().tileTexture.texture).Draws.Select(draw => draw.material.name).Distinct();
 
         private void StartWithEnergy(int energy)
         {
-            Application.persistentDataPath = DataPath;
-            PlayerProgression.ResetPlayerProgress();
-            PlayerProgression.FirstLaunch = false;
-            StartGame();
+            StartAfterTutorial();
             TopPanelView.instance.UpdateEnergyAmount(energy, BlockEnergyType.Shared, null);
         }
 

@@ -4,7 +4,6 @@ using Assets.Core.HyperEngine.Scripts.Meta;
 using Assets.Scripts;
 using Example;
 using Game.Scripts.UI.GameTopPanel;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Purchasing;
@@ -21,10 +20,7 @@ namespace ColorGarden.Tests
 
         private void StartWorld(bool vip = false)
         {
-            Application.persistentDataPath = DataPath;
-            PlayerProgression.ResetPlayerProgress();
-            PlayerProgression.FirstLaunch = false;
-            StartGame();
+            StartAfterTutorial();
             if (vip)
             {
                 Game.SetSubscription(true);
@@ -32,8 +28,6 @@ namespace ColorGarden.Tests
 
             Top.UpdateEnergyAmount(5, BlockEnergyType.Shared, null);
         }
-
-        private static string Text(string path) => Find(path).GetComponent<TMP_Text>().text;
 
         private static (string, object, object)[] StoreEvents() => Analytics.Sent.Where(e => e.Key.StartsWith("Store"))
             .Select(e => (e.Key, e.Value["StoreType"], e.Value["TriggeredBy"])).ToArray();

@@ -3,7 +3,6 @@ using Assets.Scripts;
 using Example;
 using Game.ElroTec.Scripts.Common;
 using Game.Scripts.Model;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Analytics;
 using Xunit;
@@ -17,14 +16,6 @@ namespace ColorGarden.Tests
 
         private static WorldNavigationBar NavBar => Scene<WorldNavigationBar>();
 
-        private void StartAfterTutorial()
-        {
-            Application.persistentDataPath = DataPath;
-            PlayerProgression.ResetPlayerProgress();
-            PlayerProgression.FirstLaunch = false;
-            StartGame();
-        }
-
         private static void Navigate(string button)
         {
             Click(button);
@@ -32,8 +23,6 @@ namespace ColorGarden.Tests
         }
 
         private static void AddStars(int amount) => Scene<SceneContext>().Container.Resolve<IUserModel>().AddStars(amount);
-
-        private static string Text(string path) => Find(path).GetComponent<TMP_Text>().text;
 
         private static int Tiles() => EngineHost.AllGameObjects.Count(o => o.activeInHierarchy && o.name.StartsWith("Tile_"));
 
