@@ -17,6 +17,7 @@ using Game.Scripts.UI.GameTopPanel;
 using Infra.AtoB;
 using Infra.AudioManager;
 using Assets.Scripts.UI;
+using TMPro;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -110,7 +111,11 @@ namespace Example
             var topPanel = Add<TopPanelView>("TopPanel");
             EngineHost.SetField(topPanel, "_gameResourcesConfig", gameResourcesConfig);
             EngineHost.SetField(topPanel, "_vipSubscriptionConfig", vipSubscriptionConfig);
-            Add<CoinsView>("Coins", topPanel.transform);
+            var coins = Add<CoinsView>("Coins", topPanel.transform);
+            var collectState = Add<Transform>("collectState", coins.transform).gameObject;
+            EngineHost.SetField(coins, "_collectState", collectState);
+            EngineHost.SetField(coins, "_collectButton", Add<Button>("collectButton", collectState.transform));
+            EngineHost.SetField(coins, "_readyToCollectCoinsAmount", Add<TextMeshProUGUI>("readyToCollectCoinsAmount", collectState.transform));
             Add<BlockBoxView>("BlockBox", topPanel.transform);
             var worldNavigationBar = Add<WorldNavigationBar>("WorldNavigationBar");
             var galleryCheckpoint = new GameObject("GalleryCheckpoint");
@@ -146,8 +151,8 @@ namespace Example
             var debugPanel = Add<DebugPanel>("DebugPanel");
             EngineHost.SetField(debugPanel, "_panel", Add<Transform>("Panel", debugPanel.transform, false).gameObject);
 
-            Store(installer, "Store", false, vipSubscriptionConfig);
-            Store(installer, "VipStore", true, vipSubscriptionConfig);
+            Store(installer, "Store", false, vipSubscriptionConfig, gameManager);
+            Store(installer, "VipStore", true, vipSubscriptionConfig, gameManager);
             var gameUI = Add<GameUIManager>("GameUI");
             EngineHost.SetField(gameUI, "_tilePopup", Add<TilePopup>("TilePopup", null, false));
             var vipPopup = Add<VipPopup>("VipPopup", null, false);
@@ -165,7 +170,7 @@ namespace Example
             jsonBlocksBuilder._blocksLib = blocksLib;
         }
 
-        private static void Store(GameInstaller installer, string name, bool isVip, VipSubscriptionConfig vipSubscriptionConfig)
+        private static void Store(GameInstaller installer, string name, bool isVip, VipSubscriptionConfig vipSubscriptionConfig, GameManager gameManager)
         {
             var store = Add<PurchaseStoreUI>(name, null, false);
             EngineHost.SetField(store, "_vipSubscriptionConfig", vipSubscriptionConfig);
@@ -177,10 +182,17 @@ namespace Example
                 BuyButton(item.transform, "BuyButton", isVip ? productId + ".vip" : productId, store.OnPurchaseCompleted, store.OnPurchaseFailed);
             }
 
+            foreach (var (field, handler) in new (string, UnityEngine.Events.UnityAction)[] { ("_vipButton", store.OnVIPButtonPressed), ("_subcriptionButton", store.OnSubscriptionButtonPressed) })
+            {
+                var button = Add<Button>(field.Substring(1), store.transform);
+                button.onClick.AddListener(handler);
+                EngineHost.SetField(store, field, BuyButton(button.transform, "BuyButton", VipProductId, gameManager.OnPurchaseCompleted, gameManager.OnPurchaseFailed));
+            }
+
             EngineHost.SetField(installer, isVip ? "_purchaseVipStore" : "_purchaseStore", store);
         }
 
-        private static void BuyButton(Transform parent, string name, string productId,
+        private static Button BuyButton(Transform parent, string name, string productId,
             UnityEngine.Events.UnityAction<Product> onCompleted,
             UnityEngine.Events.UnityAction<Product, PurchaseFailureReason> onFailed)
         {
@@ -190,6 +202,7 @@ namespace Example
             iapButton.onPurchaseComplete.AddListener(onCompleted);
             iapButton.onPurchaseFailed.AddListener(onFailed);
             button.gameObject.AddComponent<ProcessingPurchaseButton>();
+            return button;
         }
 
         private static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component

@@ -44,7 +44,7 @@ namespace Example
             {
                 return Execute(line);
             }
-            catch (ArgumentException exception)
+            catch (Exception exception) when (exception is ArgumentException or MissingMethodException or FormatException)
             {
                 Console.WriteLine(exception.Message);
                 return true;
@@ -66,7 +66,11 @@ namespace Example
             switch (words[0])
             {
                 case "click":
-                    EngineHost.Click(Find(words[1]));
+                    if (!EngineHost.Click(Find(words[1])))
+                    {
+                        Console.WriteLine($"no clickable object {words[1]}");
+                    }
+
                     break;
                 case "press":
                     EngineHost.Press(Find(words[1]));
@@ -82,7 +86,7 @@ namespace Example
                     EngineHost.SendApplicationMessage("OnApplicationFocus", true);
                     break;
                 case "menu":
-                    var target = UnityEngine.Object.FindObjectsOfType<UnityEngine.Object>(true).First(o => o.GetType().Name == words[1]);
+                    var target = UnityEngine.Object.FindObjectsOfType<UnityEngine.Object>(true).FirstOrDefault(o => o.GetType().Name == words[1]) ?? throw new ArgumentException($"no component {words[1]}");
                     var result = EngineHost.InvokeContextMenu(target, words[2]);
                     Console.WriteLine(result ?? "done");
                     foreach (var list in target.GetType().GetFields().Where(f => typeof(ICollection).IsAssignableFrom(f.FieldType)))

@@ -80,12 +80,15 @@ namespace ColorGarden.Tests
             Frames(1);
             Assert.Equal(rate, Text("Coins/infoCoinPerMin"));
             Assert.True(Find("Coins/collectState").activeSelf);
+            Assert.Equal((true, false), (Find("Tile_0_0/harvestedCoinPin").activeSelf, Find("Tile_0_1/harvestedCoinPin").activeSelf));
 
-            Click("Coins/collectButton");
+            Click("collectState/collectButton");
 
             Assert.Equal(coins, Game.GetPaidCoinsAmount(), 3);
             Assert.Equal(coins.ToString("#,0"), Text("Coins/coinAmountLabel"));
             Assert.False(Find("Coins/collectState").activeSelf);
+            Assert.False(EngineHost.Click(Find("collectState/collectButton")));
+            Assert.False(Find("Tile_0_0/harvestedCoinPin").activeSelf);
             InRange(Game.GetPaidCoins().LastAccumulationCoinsDate, 55, 60);
             Assert.True(Find("Tile_0_0/animatedCoinPrefub(Clone)").activeSelf);
             Assert.False(Find("Tile_0_1/animatedCoinPrefub(Clone)").activeSelf);

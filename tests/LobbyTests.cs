@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using Assets.Core.HyperEngine.Scripts.Meta;
 using Assets.Scripts.UI;
 using ColorGarden.Lobby.Views;
 using Example;
@@ -137,13 +138,20 @@ namespace ColorGarden.Tests
         public void DebugButtonTogglesThePanelAndResetClearsTheProgress()
         {
             StartLobby();
+            TopPanelView.instance.UpdateEnergyAmount(TopPanelView.instance.MaxEnergyAmount, BlockEnergyType.Shared, null);
+            StartGame();
             Assert.False(Find("adsButton").activeSelf);
             Click("debugButton");
             Assert.True(Find("DebugPanel/Panel").activeSelf);
             Click("debugButton");
             Assert.False(Find("DebugPanel/Panel").activeSelf);
             Click("resetButton");
-            Assert.True(PlayerProgression.LoadPlayerProgress().FirstLaunch);
+            Frames(2);
+
+            StartGame(20);
+            Assert.True(PlayerProgression.Data.FirstLaunch);
+            Assert.Equal(("500", "5"), (Text("Coins/coinAmountLabel"), Text("BlockBox/blockEnergyAmountTxt")));
+            Assert.True(Find("fakeButton").activeSelf);
         }
 
         [Fact]

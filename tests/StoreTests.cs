@@ -64,6 +64,7 @@ namespace ColorGarden.Tests
 
         [Theory]
         [InlineData("StoreButton", "Store/MediumCoins/BuyButton")]
+        [InlineData("StoreButton", "Store/vipButton")]
         [InlineData("VipButton", "VipPopup/SubscribeButton")]
         [InlineData("Tile_0_2", "VipPopup/SubscribeButton")]
         public void DeclinedPurchaseHidesTheOverlayAndTellsThePlayer(string opener, string buy)
@@ -78,7 +79,7 @@ namespace ColorGarden.Tests
 
             Assert.False(Find("LoadingScreen").activeSelf);
             Assert.Equal("Purchase failed", Text("PurchaseNotice/message"));
-            Assert.False(Find("Store").activeSelf);
+            Assert.Equal(buy == "Store/vipButton", Find("Store").activeSelf);
             Assert.Equal(buy.StartsWith("VipPopup"), Find("VipPopup").activeSelf);
             Assert.Equal(500, Game.GetPaidCoinsAmount());
             Assert.False(PlayerProgression.Data.IsSubscribed);

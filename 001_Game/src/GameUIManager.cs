@@ -213,5 +213,6 @@ public class GameUIManager : MonoSingleton<GameUIManager>
         _gameModel.SetUserData(playerProgress);
         _userModel.SetUserData(playerProgress);
         _gameModel.InitializeWorldsPersistence();
+        TopPanelView.instance.ResetEconomic();
     }
 }

@@ -66,6 +66,7 @@ namespace Game.ElroTec.Scripts.Common
 
         public void SetHarvestingPinInfoVisible(bool ready)
         {
+            _harvestedCoinPin.SetActive(ready);
         }
 
         public override void OnPointerClick(PointerEventData eventData)

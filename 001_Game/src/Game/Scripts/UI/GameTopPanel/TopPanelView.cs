@@ -120,6 +120,17 @@ namespace Game.Scripts.UI.GameTopPanel
             _economyController.SetEnergyUpdateDate(GameManager.instance.GetBlockEnergy().UpdateDate);
             UdpateResourcesView();
         }
+
+        /// <summary>
+        /// Call after the progress is reset: the new-user setup runs again and both timers are
+        /// re-seeded, so no earlier payout date is paid into the fresh progress.
+        /// </summary>
+        public void ResetEconomic()
+        {
+            InitNewUserSetup();
+            InitializeFirstLaunchBlockEnergyAmount();
+            SyncOfflineEconomic();
+        }
         
         private void UdpateResourcesView()
         {
@@ -141,7 +152,7 @@ namespace Game.Scripts.UI.GameTopPanel
                 _economyController.UpdateEnergy(Time.deltaTime);
             }
             _economyController.UpdateHarvesting(Time.deltaTime);
-            _coinsView.SetReadyToCollect(IsCoinsBonusReadyToCollect);
+            BonusIsReadyToCollect();
         }
 
         public void SetActive(bool value)
