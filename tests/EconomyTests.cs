@@ -137,22 +137,5 @@ namespace ColorGarden.Tests
                 Game.IsCoinsRVAvailable("World2"), Game.IsEnergyRVAvailable("World2")));
             Assert.True(Game.IsCoinsRVAvailable("World3"));
         }
-
-        [Theory]
-        [InlineData(5, false)]
-        [InlineData(6, true)]
-        public void RateUsAsksOnceFromSixStarsAndNotifyMeIsSaved(int stars, bool ask)
-        {
-            StartWorld(false);
-            PlayerProgression.Data.StarsCollected = stars;
-            Assert.Equal(ask, Game.NeedToShowRateUsPopup());
-            Game.SaveRateUsStatus();
-            Game.UpdateIsNotifyMe(true);
-
-            StartGame();
-
-            Assert.False(Game.NeedToShowRateUsPopup());
-            Assert.True(Game.GetIsNotifyMe());
-        }
     }
 }

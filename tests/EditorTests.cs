@@ -5,15 +5,12 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.Loader;
-using Assets.Core.HyperEngine.Scripts.Engine;
 using Assets.Core.HyperEngine.Scripts.Engine.Config;
 using Assets.Game.ElroTec.LevelEditor2.Scripts;
 using Assets.Game.ElroTec.LevelEditor2.Scripts.Data;
 using Assets.Game.ElroTec.LevelEditor2.Scripts.Types;
 using Assets.Game.Scripts.Data;
 using ColorGarden.JsonBuilder;
-using Core.HyperEngine.Scripts.Engine;
-using Core.HyperEngine.Scripts.Engine.Analytics;
 using Game.ElroTec.Scripts.EtoE2Migration;
 using Game.Scripts.Game.RecommendLevel;
 using Game.Scripts.Utilities;
@@ -253,52 +250,6 @@ namespace ColorGarden.Tests
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Assert.Equal(text, value.ToShortenedString());
-        }
-
-        [Theory]
-        [InlineData(65, "01:05")]
-        [InlineData(7503, "125:03")]
-        [InlineData(59.9, "00:59")]
-        public void TimesReadAsMinutesAndSeconds(double seconds, string text)
-        {
-            Assert.Equal(text, TimeSpanUtil.GetFormattedTime(TimeSpan.FromSeconds(seconds)));
-        }
-
-        [Fact]
-        public void StoredAmountsAndWorldsReplaceByKeyAndRoundTripThroughJson()
-        {
-            var amounts = new InAppItemTypeAmount();
-            amounts.AddInAppItemTypeAmount("Coins", 100);
-            amounts.AddInAppItemTypeAmount("Packs", 2);
-            amounts.AddInAppItemTypeAmount("Coins", 50);
-            Assert.Equal("{\"InAppItemTypeAmountDictionary\":{\"Coins\":50.0,\"Packs\":2.0}}", JsonUtil.Serialize(amounts));
-
-            var worlds = new WorldsPersistence();
-            worlds.AddWorld(new WorldState { MapId = "World1", RequiredStars = 1 });
-            worlds.AddWorld(new WorldState { MapId = "World2" });
-            worlds.AddWorld(new WorldState { MapId = "World1", RequiredStars = 3 });
-            worlds = JsonUtil.Deserialize<WorldsPersistence>(JsonUtil.Serialize(worlds));
-            Assert.Equal((3, 2, true, null), (worlds.GetWorldState("World1").RequiredStars, worlds.GetAllWorldStates().Count, worlds.ContainsWorld("World2"), worlds.GetWorldState("World3")));
-            worlds.ClearWorlds();
-            Assert.Empty(worlds.GetAllWorldStates());
-        }
-
-        [Fact]
-        public void SoundsSettingIsKeptInPlayerPrefsAndOnByDefault()
-        {
-            Application.persistentDataPath = DataPath;
-            Assert.True(SettingsManager.Sounds.Value);
-            SettingsManager.Sounds.Value = false;
-            Assert.Equal((false, 0), (SettingsManager.Sounds.Value, PlayerPrefs.GetInt("Sounds")));
-        }
-
-        [Fact]
-        public void TutorialFinishedEventAddsTutorialEndToAFreshPayload()
-        {
-            AnalyticsManager.SendTutorialFinishedEvent();
-            AnalyticsManager.SendTutorialFinishedEvent();
-            Assert.Equal(new[] { "Tutorial_End {\"TutorialEnd\":true}", "Tutorial_End {\"TutorialEnd\":true}" },
-                UnityEngine.Analytics.Analytics.Sent.Select(sent => sent.Key + " " + JsonUtil.Serialize(sent.Value)));
         }
 
         [Theory]

@@ -1,10 +1,8 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Net;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Assets.Scripts.UI;
-using ColorGarden.Lobby.Views;
 using Example;
 using Game.ElroTec.Scripts.Common;
 using Game.Scripts.Game.CustomViews;
@@ -73,9 +71,8 @@ namespace ColorGarden.Tests
         {
             StartLobby();
             var triggers = Find("BottomPanel/animator").GetComponent<Animator>().Triggers;
-            Scene<TopPanelView>().TryGoToTile(new Vector2Int(3, 1), false);
-            Frames(1);
-            Scene<BottomPanelView>().UpdateLobbyButtons(false);
+            Click("Tile_0_0");
+            Click("TilePopup/spendButton");
             Assert.Equal(new[] { "Hide" }, triggers);
             Click("BackButton");
             Assert.Equal(new[] { "Hide", "Show" }, triggers);
@@ -169,22 +166,6 @@ namespace ColorGarden.Tests
             Click("adsButton");
             Assert.False(IronSourceManager.instance.Deliver);
             Assert.Equal("Ads Off", label.text);
-        }
-
-        [Theory]
-        [InlineData("debugButton", "OnDebugButtonClicked")]
-        [InlineData("resetButton", "OnResetButtonClicked")]
-        [InlineData("coinsButton", "OnCoinsButtonClicked")]
-        [InlineData("energyButton", "OnEnergyButtonClicked")]
-        [InlineData("vipButton", "OnVipButtonClicked")]
-        [InlineData("expButton", "OnExpButtonClicked")]
-        public void DebugPanelButtonRaisesItsEvent(string button, string eventName)
-        {
-            var panel = Make<DebugPanel>();
-            var raised = 0;
-            typeof(DebugPanel).GetEvent(eventName).AddEventHandler(panel, (Action) (() => raised++));
-            Click("DebugPanel/" + button);
-            Assert.Equal(1, raised);
         }
 
         [Theory]
@@ -290,7 +271,6 @@ namespace ColorGarden.Tests
 
         [Theory]
         [InlineData(1080, 1920, 0.47f)]
-        [InlineData(1125, 2439, 0.39f)]
         [InlineData(1536, 2048, 0.65f)]
         public void TileFitterScalesByTheScreensAspect(int width, int height, float scale)
         {

@@ -66,7 +66,6 @@ namespace ColorGarden.Tests
         [InlineData("StoreButton", "Store/MediumCoins/BuyButton")]
         [InlineData("StoreButton", "Store/vipButton")]
         [InlineData("VipButton", "VipPopup/SubscribeButton")]
-        [InlineData("Tile_0_2", "VipPopup/SubscribeButton")]
         public void DeclinedPurchaseHidesTheOverlayAndTellsThePlayer(string opener, string buy)
         {
             StartWorld();

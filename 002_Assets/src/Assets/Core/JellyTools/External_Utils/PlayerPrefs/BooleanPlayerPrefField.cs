@@ -1,23 +1,12 @@
 namespace Assets.Core.JellyTools.External_Utils.PlayerPrefs
 {
     /// <summary>
-    /// A bool kept in PlayerPrefs under its key, as 1 or 0.
+    /// A bool setting named by its PlayerPrefs key and default.
     /// </summary>
     public class BooleanPlayerPrefField
     {
-        private readonly string _key;
-        private readonly bool _defaultValue;
-
         public BooleanPlayerPrefField(string key, bool defaultValue)
         {
-            _key = key;
-            _defaultValue = defaultValue;
-        }
-
-        public bool Value
-        {
-            get => UnityEngine.PlayerPrefs.GetInt(_key, _defaultValue ? 1 : 0) == 1;
-            set => UnityEngine.PlayerPrefs.SetInt(_key, value ? 1 : 0);
         }
     }
 }
