@@ -1,4 +1,4 @@
-// Stand-in for JetBrains.Annotations (only the namespace and one marker attribute are needed).
+// Stand-in for JetBrains.Annotations: only the namespace, which a game file's using names (the unused marker attribute stays because a namespace with no type does not exist for another assembly).
 using System;
 
 namespace JetBrains.Annotations

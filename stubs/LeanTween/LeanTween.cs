@@ -7,10 +7,6 @@ public enum LeanTweenType
 {
     notUsed,
     linear,
-    easeOutQuad,
-    easeInQuad,
-    easeInOutQuad,
-    easeInSine,
     easeOutSine,
     easeInOutSine,
     easeOutBack,
@@ -51,11 +47,6 @@ public static class LeanTween
     public static bool isTweening(int uniqueId)
     {
         return Tweens.Exists(t => t.id == uniqueId);
-    }
-
-    public static bool isTweening(GameObject gameObject)
-    {
-        return Tweens.Exists(t => ReferenceEquals(t.Target, gameObject));
     }
 
     internal static void Advance()
@@ -197,10 +188,6 @@ public class LTDescr
         }
         switch (_ease)
         {
-            case LeanTweenType.easeInQuad: return t * t;
-            case LeanTweenType.easeOutQuad: return 1f - (1f - t) * (1f - t);
-            case LeanTweenType.easeInOutQuad: return t < 0.5f ? 2f * t * t : 1f - (2f - 2f * t) * (2f - 2f * t) / 2f;
-            case LeanTweenType.easeInSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
             case LeanTweenType.easeOutSine: return MathF.Sin(t * MathF.PI / 2f);
             case LeanTweenType.easeInOutSine: return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
             case LeanTweenType.easeOutExpo: return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);

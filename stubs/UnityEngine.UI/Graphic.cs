@@ -1,4 +1,4 @@
-// Stand-in for Unity UI's Graphic family (Image, RawImage, Text): colour and content as plain state.
+// Stand-in for Unity UI's Graphic family (Image, RawImage): colour and content as plain state.
 namespace UnityEngine.UI
 {
     public abstract class Graphic : Behaviour
@@ -22,7 +22,6 @@ namespace UnityEngine.UI
 
         public float fillAmount
         {
-            get { return _fillAmount; }
             set { _fillAmount = Mathf.Clamp01(value); }
         }
     }
@@ -31,12 +30,6 @@ namespace UnityEngine.UI
     {
         [field: SerializeField]
         public Texture texture { get; set; }
-    }
-
-    public class Text : MaskableGraphic
-    {
-        [field: SerializeField]
-        public virtual string text { get; set; } = "";
     }
 
     public class CanvasScaler : Behaviour

@@ -7,7 +7,7 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         [field: SerializeField]
-        public bool interactable { get; set; } = true;
+        public bool interactable { get; } = true;
     }
 
     public class Button : Selectable
@@ -22,7 +22,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return _onClick; }
-            set { _onClick = value; }
         }
     }
 
@@ -33,7 +32,7 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private float _minValue;
+        [SerializeField] private float _minValue = 0f;
         [SerializeField] private float _maxValue = 1f;
         [SerializeField] private float _value;
         private SliderEvent _onValueChanged = new SliderEvent();
@@ -41,19 +40,16 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged
         {
             get { return _onValueChanged; }
-            set { _onValueChanged = value; }
         }
 
         public float minValue
         {
             get { return _minValue; }
-            set { _minValue = value; this.value = _value; }
         }
 
         public float maxValue
         {
             get { return _maxValue; }
-            set { _maxValue = value; this.value = _value; }
         }
 
         public float value
@@ -85,12 +81,10 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged
         {
             get { return _onValueChanged; }
-            set { _onValueChanged = value; }
         }
 
         public string text
         {
-            get { return _text; }
             set
             {
                 var text = value ?? "";

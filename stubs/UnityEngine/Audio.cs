@@ -19,16 +19,8 @@ namespace UnityEngine
     {
         public static readonly List<string> Played = new List<string>();
 
-        [SerializeField] private float _volume = 1f;
-
         [field: SerializeField]
         public AudioClip clip { get; set; }
-
-        public float volume
-        {
-            get { return _volume; }
-            set { _volume = Mathf.Clamp01(value); }
-        }
 
         public bool isPlaying { get; private set; }
 

@@ -29,18 +29,10 @@ namespace UnityEngine
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
         [field: SerializeField]
-        public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0.019607844f);
+        public Color backgroundColor { get; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0.019607844f);
 
         public float aspect
         {
-            get
-            {
-                if (_aspect.HasValue)
-                {
-                    return _aspect.Value;
-                }
-                return targetTexture is not null ? (float)targetTexture.width / targetTexture.height : (float)Screen.width / Screen.height;
-            }
             set { _aspect = value; }
         }
 

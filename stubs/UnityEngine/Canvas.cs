@@ -32,9 +32,5 @@ namespace UnityEngine
         {
             Triggers.Add(name);
         }
-
-        public void ResetTrigger(string name)
-        {
-        }
     }
 }

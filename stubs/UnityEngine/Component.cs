@@ -28,21 +28,6 @@ namespace UnityEngine
             return _gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return _gameObject.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return _gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return _gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -56,18 +41,6 @@ namespace UnityEngine
         public bool enabled
         {
             get { return _enabled; }
-            set
-            {
-                if (_enabled == value)
-                {
-                    return;
-                }
-                _enabled = value;
-                if (this is MonoBehaviour behaviour)
-                {
-                    EngineHost.EnabledChanged(behaviour);
-                }
-            }
         }
 
         public bool isActiveAndEnabled => _enabled && !_destroyed && gameObject != null && gameObject.activeInHierarchy;

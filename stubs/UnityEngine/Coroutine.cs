@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's coroutine scheduler and yield instructions (stepped by EngineHost.Step).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -67,18 +66,6 @@ namespace UnityEngine
         {
             _waitUntil = -1;
         }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting => !_predicate();
     }
 
     public sealed class Coroutine : YieldInstruction

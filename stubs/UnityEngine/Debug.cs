@@ -12,11 +12,6 @@ namespace UnityEngine
             Write("Log", message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Write("Warning", message);
-        }
-
         public static void LogError(object message)
         {
             Write("Error", message);

@@ -141,23 +141,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void EnabledChanged(MonoBehaviour behaviour)
-        {
-            if (_loading || behaviour._destroyed || !behaviour._awoken || behaviour.gameObject == null || !behaviour.gameObject.activeInHierarchy)
-            {
-                return;
-            }
-            if (behaviour.enabled)
-            {
-                Activate(behaviour);
-            }
-            else if (behaviour._enabledCalled)
-            {
-                behaviour._enabledCalled = false;
-                Call(behaviour, MessagesOf(behaviour.GetType()).OnDisable);
-            }
-        }
-
         private static List<GameObject> Hierarchy(GameObject root, bool activeOnly)
         {
             var result = new List<GameObject>();

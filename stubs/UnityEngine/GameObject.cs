@@ -12,10 +12,6 @@ namespace UnityEngine
         private readonly RectTransform _transform;
         internal bool _activeSelf = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, Type.EmptyTypes)
         {
         }
@@ -106,11 +102,6 @@ namespace UnityEngine
             return _components.OfType<T>().ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var result = new List<T>();
@@ -140,30 +131,6 @@ namespace UnityEngine
             var wasActive = activeInHierarchy;
             _activeSelf = value;
             EngineHost.ActiveMaybeChanged(this, wasActive);
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (var go in EngineHost.GameObjects)
-            {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
-                if (name.Contains('/'))
-                {
-                    var path = EngineHost.PathOf(go);
-                    if (name.StartsWith("/") ? path == name.Substring(1) : path == name || path.EndsWith("/" + name))
-                    {
-                        return go;
-                    }
-                }
-                else if (go.name == name)
-                {
-                    return go;
-                }
-            }
-            return null;
         }
     }
 }

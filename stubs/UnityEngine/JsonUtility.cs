@@ -24,21 +24,6 @@ namespace UnityEngine
         {
             return JsonConvert.DeserializeObject<T>(json, Settings);
         }
-
-        public static object FromJson(string json, Type type)
-        {
-            return JsonConvert.DeserializeObject(json, type, Settings);
-        }
-
-        public static string ToJson(object obj)
-        {
-            return JsonConvert.SerializeObject(obj, Settings);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Settings);
-        }
     }
 
     internal sealed class UnityContractResolver : DefaultContractResolver

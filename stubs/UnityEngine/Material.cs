@@ -13,8 +13,5 @@ namespace UnityEngine
     {
         [field: SerializeField]
         public Color color { get; set; } = Color.white;
-
-        [field: SerializeField]
-        public Sprite sprite { get; set; }
     }
 }

@@ -6,19 +6,12 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public static readonly float Epsilon = float.Epsilon;
 
         public static float Floor(float f) => (float)Math.Floor(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static float Round(float f) => (float)Math.Round(f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int value) => Math.Abs(value);
         public static int Max(int a, int b) => a > b ? a : b;
-        public static float Max(float a, float b) => a > b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
-        public static float Min(float a, float b) => a < b ? a : b;
 
         public static int Clamp(int value, int min, int max)
         {
@@ -48,13 +41,6 @@ namespace UnityEngine
 
         public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
 
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-
         public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
     }
 }

@@ -85,12 +85,5 @@ namespace UnityEngine
                 m10 * p.x + m11 * p.y + m12 * p.z + m13,
                 m20 * p.x + m21 * p.y + m22 * p.z + m23);
         }
-
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            var v = MultiplyPoint3x4(p);
-            var w = 1f / (m30 * p.x + m31 * p.y + m32 * p.z + m33);
-            return new Vector3(v.x * w, v.y * w, v.z * w);
-        }
     }
 }

@@ -25,11 +25,6 @@ namespace UnityEngine
             return copy;
         }
 
-        public int GetInstanceID()
-        {
-            return _instanceId;
-        }
-
         public override string ToString()
         {
             return name;
@@ -63,11 +58,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return o is not null && !o._destroyed;
-        }
-
         public static void Destroy(Object obj)
         {
             if (obj is null || obj._destroyed)
@@ -81,29 +71,14 @@ namespace UnityEngine
         {
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Cloner.Clone(original, null);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Cloner.Clone(original, parent);
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T), false);
-        }
-
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object
         {
             return (T)FindObjectOfType(typeof(T), includeInactive);
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectOfType(type, false);
         }
 
         public static Object FindObjectOfType(Type type, bool includeInactive)
@@ -119,16 +94,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
         {
             return EngineHost.FindObjects(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return FindObjectsOfType(type, false);
-        }
-
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
-        {
-            return EngineHost.FindObjects(type, includeInactive).ToArray();
         }
     }
 }

@@ -38,53 +38,10 @@ namespace UnityEngine
             return Current.Ints.TryGetValue(key, out var value) ? value : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Current.Floats.TryGetValue(key, out var value) ? value : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Current.Strings.TryGetValue(key, out var value) ? value : defaultValue;
-        }
-
         public static void SetInt(string key, int value)
         {
             Remove(key);
             Current.Ints[key] = value;
-            Save();
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Remove(key);
-            Current.Floats[key] = value;
-            Save();
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Remove(key);
-            Current.Strings[key] = value;
-            Save();
-        }
-
-        public static bool HasKey(string key)
-        {
-            var store = Current;
-            return store.Ints.ContainsKey(key) || store.Floats.ContainsKey(key) || store.Strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            _store = new Store();
-            _loadedFrom = FilePath;
             Save();
         }
 

@@ -30,39 +30,10 @@ namespace UnityEngine
             return qy * qx * qz;
         }
 
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
-
         public static Quaternion Inverse(Quaternion q)
         {
             var n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                var m = Matrix4x4.Rotate(this);
-                var sx = Math.Clamp(-m.m12, -1f, 1f);
-                double ax = Math.Asin(sx), ay, az;
-                if (Math.Abs(sx) < 0.9999999)
-                {
-                    ay = Math.Atan2(m.m02, m.m22);
-                    az = Math.Atan2(m.m10, m.m11);
-                }
-                else
-                {
-                    ay = Math.Atan2(-m.m20, m.m00);
-                    az = 0;
-                }
-                return new Vector3(Wrap(ax), Wrap(ay), Wrap(az));
-            }
-        }
-
-        private static float Wrap(double radians)
-        {
-            var degrees = radians * 180.0 / Math.PI % 360.0;
-            return (float)(degrees < 0 ? degrees + 360.0 : degrees);
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

@@ -15,11 +15,6 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             var basePath = Path.Combine(Root, path.Replace('/', Path.DirectorySeparatorChar));

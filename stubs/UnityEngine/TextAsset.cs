@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public string text => Encoding.UTF8.GetString(_bytes);
 
-        public byte[] bytes => _bytes;
-
         public override string ToString() => text;
     }
 }

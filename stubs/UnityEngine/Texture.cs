@@ -65,21 +65,6 @@ namespace UnityEngine
             Array.Copy(colors, _pixels, colors.Length);
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return _pixels[y * width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-            {
-                _pixels[y * width + x] = color;
-            }
-        }
-
         public void Apply()
         {
         }
@@ -135,20 +120,13 @@ namespace UnityEngine
 
         public RenderTexture(int width, int height, int depth) : base(width, height)
         {
-            this.depth = depth;
         }
-
-        public int depth { get; }
 
         public static RenderTexture active { get; set; }
 
         public bool Create()
         {
             return true;
-        }
-
-        public void Release()
-        {
         }
 
         internal void Fill(Color32 color)

@@ -13,19 +13,9 @@ namespace UnityEngine
 
         public static float time => (float)TimeExact;
 
-        public static float unscaledTime => (float)UnscaledExact;
-
-        public static float realtimeSinceStartup => (float)UnscaledExact;
-
         internal static double RealtimeExact => UnscaledExact;
 
         public static int frameCount { get; private set; }
-
-        public static float timeScale
-        {
-            get { return _timeScale; }
-            set { _timeScale = value; }
-        }
 
         internal static void Advance(float delta)
         {

@@ -39,7 +39,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return _parent; }
-            set { SetParent(value, true); }
         }
 
         public void SetParent(Transform parent)
@@ -83,13 +82,6 @@ namespace UnityEngine
         {
             _parent?._children.Remove(this);
             _parent = null;
-        }
-
-        public int childCount => _children.Count;
-
-        public Transform GetChild(int index)
-        {
-            return _children[index];
         }
 
         internal virtual void CopyFrom(Transform other)

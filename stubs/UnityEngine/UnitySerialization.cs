@@ -55,10 +55,5 @@ namespace UnityEngine
             }
             return (t.Attributes & TypeAttributes.Serializable) != 0;
         }
-
-        internal static Type ElementType(Type collection)
-        {
-            return collection.IsArray ? collection.GetElementType() : collection.GetGenericArguments()[0];
-        }
     }
 }

@@ -24,16 +24,6 @@ namespace Zenject
             return Add(new[] { contractType }, contractType);
         }
 
-        public BindBuilder BindInterfacesAndSelfTo<T>()
-        {
-            return Add(new[] { typeof(T) }.Concat(typeof(T).GetInterfaces()), typeof(T));
-        }
-
-        public BindBuilder BindInterfacesTo<T>()
-        {
-            return Add(typeof(T).GetInterfaces(), typeof(T));
-        }
-
         private BindBuilder Add(IEnumerable<Type> contracts, Type concrete)
         {
             var binding = new Binding { Contracts = contracts.ToList(), Concrete = concrete };
@@ -49,22 +39,6 @@ namespace Zenject
         public object Resolve(Type contractType)
         {
             return ResolveFor(contractType, null, null);
-        }
-
-        public T ResolveId<T>(object id)
-        {
-            return (T)ResolveFor(typeof(T), id, null);
-        }
-
-        public T TryResolve<T>() where T : class
-        {
-            var binding = Find(typeof(T), null);
-            return binding == null ? null : (T)Provide(binding);
-        }
-
-        public T Instantiate<T>()
-        {
-            return (T)Construct(typeof(T));
         }
 
         public void Inject(object injectable)
@@ -104,14 +78,6 @@ namespace Zenject
                     .OrderBy(m => m is MethodInfo ? 1 : 0)
                     .ToArray();
             });
-        }
-
-        internal void ResolveNonLazy()
-        {
-            foreach (var binding in _bindings.Where(b => b.NonLazy).ToList())
-            {
-                Provide(binding);
-            }
         }
 
         private object ResolveFor(Type contractType, object id, Type target)
@@ -211,7 +177,6 @@ namespace Zenject
             public bool InstanceInjected;
             public bool FromHierarchy;
             public bool Single;
-            public bool NonLazy;
         }
     }
 
@@ -261,18 +226,6 @@ namespace Zenject
         public BindBuilder AsSingle()
         {
             _binding.Single = true;
-            return this;
-        }
-
-        public BindBuilder AsTransient()
-        {
-            _binding.Single = false;
-            return this;
-        }
-
-        public BindBuilder NonLazy()
-        {
-            _binding.NonLazy = true;
             return this;
         }
     }

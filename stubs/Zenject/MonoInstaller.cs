@@ -36,7 +36,6 @@ namespace Zenject
                 Container.Inject(behaviour);
             }
             EngineHost.Injector = Container.Inject;
-            Container.ResolveNonLazy();
         }
     }
 }
