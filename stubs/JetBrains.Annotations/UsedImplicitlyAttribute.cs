@@ -1,4 +1,4 @@
-// Stand-in for JetBrains.Annotations: only the namespace, which a game file's using names (the unused marker attribute stays because a namespace with no type does not exist for another assembly).
+// Stand-in for JetBrains.Annotations: the namespace that a game file's using names, held by one marker attribute.
 using System;
 
 namespace JetBrains.Annotations
