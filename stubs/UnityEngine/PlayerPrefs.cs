@@ -10,8 +10,6 @@ namespace UnityEngine
         private class Store
         {
             public Dictionary<string, int> Ints = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats = new Dictionary<string, float>();
-            public Dictionary<string, string> Strings = new Dictionary<string, string>();
         }
 
         private static Store _store;
@@ -40,7 +38,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value)
         {
-            Remove(key);
             Current.Ints[key] = value;
             Save();
         }
@@ -50,14 +47,6 @@ namespace UnityEngine
             var store = Current;
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonConvert.SerializeObject(store, Formatting.Indented));
-        }
-
-        private static void Remove(string key)
-        {
-            var store = Current;
-            store.Ints.Remove(key);
-            store.Floats.Remove(key);
-            store.Strings.Remove(key);
         }
     }
 }
