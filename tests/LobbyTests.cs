@@ -204,6 +204,8 @@ namespace ColorGarden.Tests
 
             StartGame(12);
             Assert.Equal(Vector3.one, Find("StoreButton").transform.localScale);
+            Find("StoreButton").SetActive(false);
+            Assert.Equal(Vector3.one, Find("StoreButton").transform.localScale);
         }
 
         [Fact]

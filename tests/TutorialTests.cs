@@ -29,7 +29,7 @@ namespace ColorGarden.Tests
             }
         }
 
-        private void PlayUntilBackButton()
+        private void PlayUntilLastDecoration()
         {
             StartGame(20);
             Click("fakeButton");
@@ -39,8 +39,6 @@ namespace ColorGarden.Tests
             Click("fakeButton");
             PressBlock("Block_3_2_6");
             Click("fakeButton");
-            PressBlock("Block_3_2_3");
-            Frames(12);
         }
 
         [Fact]
@@ -88,7 +86,9 @@ namespace ColorGarden.Tests
         [Fact]
         public void LeavingTheTutorialTileEndsFirstLaunchSoTheNextStartHasNoBlocker()
         {
-            PlayUntilBackButton();
+            PlayUntilLastDecoration();
+            PressBlock("Block_3_2_3");
+            Frames(12);
             Assert.True(PlayerProgression.FirstLaunch);
             Click("BackButton");
 
@@ -96,6 +96,25 @@ namespace ColorGarden.Tests
             Assert.False(Tutorial.instance.IsInTutorial);
             Assert.False(Blocker.gameObject.activeSelf);
             Assert.False(Find("BackButton").activeSelf);
+        }
+
+        [Fact]
+        public void ATapOnTheLastDecorationLeavesTheTileOnceSoTheTutorialEndsUnblocked()
+        {
+            PlayUntilLastDecoration();
+            PressBlock("Block_3_2_3");
+            Frames(4);
+            Click("Block_3_2_3");
+            Frames(6);
+            Click("BackButton");
+            Frames(35);
+            Click("fakeButton");
+            Frames(35);
+            Click("fakeButton");
+            Frames(35);
+
+            Assert.False(Tutorial.instance.IsInTutorial);
+            Assert.False(Blocker.gameObject.activeSelf);
         }
 
         [Fact]

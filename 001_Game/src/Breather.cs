@@ -17,6 +17,7 @@ public class Breather : MonoBehaviour
 
     private void Start()
     {
+        baseScale = transform.localScale;
         if (UntilClicked)
         {
             if (PlayerPrefs.GetInt(gameObject.name, 0) == 1)
@@ -24,7 +25,6 @@ public class Breather : MonoBehaviour
 
             GetComponent<Button>().onClick.AddListener(OnClick);
         }
-        baseScale = transform.localScale;
     }
 
     private void OnEnable()

@@ -34,7 +34,7 @@ public class DotProductAlpha : MonoBehaviour
         transform.rotation = Quaternion.Inverse(Camera.main.transform.rotation);
 
         var dotProductValue =
-            (Vector3.Dot(Camera.main.transform.forward + Camera.main.transform.right, _comparedObject.forward) / 2) +
+            (Vector3.Dot((Camera.main.transform.forward + Camera.main.transform.right).normalized, _comparedObject.forward) / 2) +
             0.5f;
 
         color.a = _alphaCurve.Evaluate((dotProductValue + _offset) % 1) * power;

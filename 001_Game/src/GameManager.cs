@@ -482,6 +482,7 @@ public class GameManager : HyperBehaviour<BELBERELConfig>, IGameManager
     protected override void OnHyperDestroy()
     {
         GameLogic.StarsPrizeReached -= OnStarsPrizeReached;
+        IAPManager.IsSubscribed -= SetSubscription;
 
         if (MonoSingleton<TileManager>.instance != null) { }
     }

@@ -64,6 +64,15 @@ namespace UnityEngine
 
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
+        public Vector3 normalized
+        {
+            get
+            {
+                var magnitude = MathF.Sqrt(Dot(this, this));
+                return magnitude > 1E-05f ? this * (1f / magnitude) : zero;
+            }
+        }
+
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);

@@ -87,7 +87,9 @@ namespace ColorGarden
         [ContextMenu("Do")]
         public string SavePhotoForSharing()
         {
-            byte[] bytes = ScreenshotShare().EncodeToPNG();
+            Texture2D screenShot = ScreenshotShare();
+            byte[] bytes = screenShot.EncodeToPNG();
+            Destroy(screenShot);
             string filename = Path.Combine(SavesPath, "share.png"); 
             File.WriteAllBytes(filename, bytes);
             Debug.Log("Saved !");

@@ -76,7 +76,7 @@ namespace ColorGarden
             if (_packsPerDayLabel != null)
             {
                  _packsPerDayLabel.text = String.Format(PACKS_PER_DAY_FORMAT,
-                  (100/_vipSubscriptionConfig.VipEnergyPerDurationMultiplier) );
+                  (_vipSubscriptionConfig.VipEnergyPerDurationMultiplier * 100 - 100) );
             }
             if (_coinsPerMinBoostLabel != null)
             {

@@ -140,13 +140,15 @@ namespace ColorGarden
 
 			var block = BlockManager.instance.Blocks.First(b => b.Coord == new Vector3Int(3, 2, 3));
 			MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(block.transform.position, 45, new Vector3(0.2f, -0.3f, 0f), TutorialTipHand.HandTipType.Point);
-			// Same pattern as the previous step; the exit coroutine drops both handlers.
+			// Same pattern as the previous step; the exit handler drops both handlers.
 			BlockManager.instance.BlockPointerDown += Step7_ExitLevel;
 			BlockManager.instance.BlockClicked += Step7_ExitLevel;
 		}
 
 		private void Step7_ExitLevel(DraggbleObject unused)
 		{
+			BlockManager.instance.BlockPointerDown -= Step7_ExitLevel;
+			BlockManager.instance.BlockClicked -= Step7_ExitLevel;
 			StartCoroutine(Step7_ExitLevelCoroutine());
 		}
 
@@ -160,8 +162,6 @@ namespace ColorGarden
 
 			MainUI.instance.TutorialBlocker.BlockAllElse(_tileBackButtonTutorial.Transform, null);
 			MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(_tileBackButtonTutorial.Transform.position, 45, new Vector3(0.4f, -0.4f, 0f), TutorialTipHand.HandTipType.Point);
-			BlockManager.instance.BlockPointerDown -= Step7_ExitLevel;
-			BlockManager.instance.BlockClicked -= Step7_ExitLevel;
 			
 			GameUIManager.instance.GameSceneChanged += OnGameScreenChanges;
 		}
@@ -292,6 +292,9 @@ namespace ColorGarden
 
 		private void OnHintedButtonClicked(IBlockButtonTutorial button)
 		{
+			if (_lookForNextTipRoutine == null)
+				return;
+
 			MainUI.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
 			RetriggerUncompletedHint();
 		}

@@ -46,7 +46,7 @@ namespace ColorGarden
             {
                 SetTipActive(false);
             }));
-            // Subscribes on every call, so repeated calls before a press add duplicate handlers.
+            BlockManager.instance.BlockPointerDown -= OnBlockClicked;
             BlockManager.instance.BlockPointerDown += OnBlockClicked;
         }
 

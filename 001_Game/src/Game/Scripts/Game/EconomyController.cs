@@ -73,9 +73,8 @@ namespace Game.Scripts.Game
 
         public void UpdateHarvesting(float deltaTime)
         {
-            // Only the payout check runs; the per-second harvesting tick is never called from
-            // here.
             UpdateHarvestingTimer(deltaTime);
+            UpdateHarvestingTickTimer(deltaTime);
         }
 
         private void UpdateHarvestingTimer(float deltaTime)
