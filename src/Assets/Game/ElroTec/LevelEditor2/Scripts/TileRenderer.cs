@@ -20,11 +20,11 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
             public readonly int[] Width;
             public readonly int[] Height;
 
-            public BlockTextureData(int textures)
+            public BlockTextureData(int textureCount)
             {
-                Textures = new Texture2D[textures];
-                Width = new int[textures];
-                Height = new int[textures];
+                Textures = new Texture2D[textureCount];
+                Width = new int[textureCount];
+                Height = new int[textureCount];
             }
         }
 
@@ -181,13 +181,13 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
                 {
                     for (var y = minHeight; y <= heightBounds; y++)
                     {
-                        var needGrayScale = CheckBlocAlreadyExist(x, y, z);
+                        var alreadyPlaced = CheckBlocAlreadyExist(x, y, z);
                         // Blocks above layer 1 are drawn only once already placed; layers 0 and 1
                         // are always shown.
-                        if (!needGrayScale && y > 1) continue;
+                        if (!alreadyPlaced && y > 1) continue;
                         // Blocks already placed take GrayScaleMaterialOff, all others
                         // GrayScaleMaterialOn.
-                        var material = needGrayScale ? GrayScaleMaterialOff : GrayScaleMaterialOn;
+                        var material = alreadyPlaced ? GrayScaleMaterialOff : GrayScaleMaterialOn;
                         var blockId = tileData.GetBlockId(x, y, z);
                         // Ids that were never baked are skipped without a warning.
                         if (blockId == BlockMetaData.Empty.Id || !BakedTextureData.TryGetValue(blockId, out var blockTextureData))
@@ -212,10 +212,10 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
         private static void DrawBlock(int x, int y, int z, TileData tileData, Vector2Int dimensions, BlockTextureData blockData, float scale, Material mat = null)
         {
             // Picks a random variant each draw, so one tile can look different between renders.
-            var texture = Random.Range(0, blockData.Textures.Length);
-            var blockTex = blockData.Textures[texture];
-            var blockHeight = blockData.Height[texture];
-            var fullBlockWidth = blockData.Width[texture];
+            var textureIndex = Random.Range(0, blockData.Textures.Length);
+            var blockTex = blockData.Textures[textureIndex];
+            var blockHeight = blockData.Height[textureIndex];
+            var fullBlockWidth = blockData.Width[textureIndex];
             var blockOffset = tileData.GetBlock(x, y, z);
 
             var calcOffsetX = blockOffset.XOffset;
@@ -258,10 +258,10 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
                         {
                             if (BakedTextureData.TryGetValue(blockIndex, out var blockTextureData))
                             {
-                                var textures = Random.Range(0, blockTextureData.Textures.Length);
-                                var blockTex = blockTextureData.Textures[textures];
-                                blockHeight = blockTextureData.Height[textures];
-                                fullBlockWidth = blockTextureData.Width[textures];
+                                var textureIndex = Random.Range(0, blockTextureData.Textures.Length);
+                                var blockTex = blockTextureData.Textures[textureIndex];
+                                blockHeight = blockTextureData.Height[textureIndex];
+                                fullBlockWidth = blockTextureData.Width[textureIndex];
                                 var finalxPos = (x + blockOffsetX + z + blockOffsetY) * BlockDeltaX + blockPosition.XOffset;
                                 var finalyPos = (x + blockOffsetX + tileHeightOffset + tileData.Depth - z - 1 + y * 2) * BlockDeltaY + blockPosition.YOffset;
                                 // As in DrawBlock, dimensions are divided by scale because the
@@ -318,8 +318,7 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
                 }
             }
 
-            var result = GenerateTileTexture(state, tempData, out _, scale: 0.3f);
-            return result;
+            return GenerateTileTexture(state, tempData, out _, scale: 0.3f);
         }
 
         private static bool _isBaked;
@@ -375,9 +374,9 @@ namespace Assets.Game.ElroTec.LevelEditor2.Scripts
             GrayScaleMaterialOn = null;
             foreach (var baked in BakedTextureData.Values)
             {
-                foreach (var flag in baked.Textures)
+                foreach (var texture in baked.Textures)
                 {
-                    Resources.UnloadAsset(flag);
+                    Resources.UnloadAsset(texture);
                 }
             }
             BakedTextureData.Clear();
