@@ -57,7 +57,7 @@ namespace ColorGarden
         }
 
         private Texture2D   Screenshot(){
-            int defaultLayer = _camera.cullingMask;
+            int defaultCullingMask = _camera.cullingMask;
             _camera.cullingMask = LayerMask.GetMask("Photobooth");
             _camera.clearFlags = CameraClearFlags.Nothing;
             _camera.aspect = 0.5625f;
@@ -72,7 +72,7 @@ namespace ColorGarden
             screenShot.Apply();
             _camera.targetTexture = null;
             RenderTexture.active = null;
-            _camera.cullingMask = defaultLayer;
+            _camera.cullingMask = defaultCullingMask;
             _camera.clearFlags = CameraClearFlags.SolidColor;
             _camera.ResetAspect();
             return screenShot;

@@ -50,14 +50,14 @@ namespace ColorGarden
 			yield return new WaitForSeconds(0.5f);
 			
 			// First requires at least one tile button to exist when this runs.
-			var coop = _gameTileSelectorTutorial.GetTileButtons().First().RectTransform;
-			MainUI.instance.TutorialBlocker.BlockAllElse(coop, () => 
+			var blockButton = _gameTileSelectorTutorial.GetTileButtons().First().RectTransform;
+			MainUI.instance.TutorialBlocker.BlockAllElse(blockButton, () => 
 			{
 				MainUI.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
 				_gameTileSelectorTutorial.PressBlockWithId(1);
 				Step2_PaintFirstStar();
 			});
-			MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(coop.position, 180, new Vector3(0, 0.75f), TutorialTipHand.HandTipType.Point);
+			MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(blockButton.position, 180, new Vector3(0, 0.75f), TutorialTipHand.HandTipType.Point);
 			_tileBackButtonTutorial.SetActive(false);
 		}
 		
@@ -94,14 +94,14 @@ namespace ColorGarden
 		{
 			yield return new WaitForSeconds(4);
 			
-			var coop = _gameTileSelectorTutorial.GetTileButtons().First().RectTransform;
-			MainUI.instance.TutorialBlocker.BlockAllElse(coop, () => 
+			var blockButton = _gameTileSelectorTutorial.GetTileButtons().First().RectTransform;
+			MainUI.instance.TutorialBlocker.BlockAllElse(blockButton, () => 
 			{
 				MainUI.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
 				_gameTileSelectorTutorial.PressBlockWithId(176);
 				Step4_PaintDecorations();
 			});
-			MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(coop.position, 180, new Vector3(0, 0.75f), TutorialTipHand.HandTipType.Point);
+			MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(blockButton.position, 180, new Vector3(0, 0.75f), TutorialTipHand.HandTipType.Point);
 		}
 		
 		private void Step4_PaintDecorations()
@@ -124,14 +124,14 @@ namespace ColorGarden
 			BlockManager.instance.BlockPointerDown -= Step5_ChooseLastDecoration;
 			BlockManager.instance.BlockClicked -= Step5_ChooseLastDecoration;
 			// Index 1 requires at least two tile buttons.
-			var coop = _gameTileSelectorTutorial.GetTileButtons()[1].RectTransform;
-			MainUI.instance.TutorialBlocker.BlockAllElse(coop, () => 
+			var blockButton = _gameTileSelectorTutorial.GetTileButtons()[1].RectTransform;
+			MainUI.instance.TutorialBlocker.BlockAllElse(blockButton, () => 
 			{
 				MainUI.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
 				_gameTileSelectorTutorial.PressBlockWithId(177);
 				Step6_PaintLastDecoration();
 			});
-			MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(coop.position, 180, new Vector3(0, 0.75f), TutorialTipHand.HandTipType.Point);
+			MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(blockButton.position, 180, new Vector3(0, 0.75f), TutorialTipHand.HandTipType.Point);
 		}
 
 		private void Step6_PaintLastDecoration()

@@ -35,7 +35,7 @@ namespace ColorGarden
             SetTipActive(true);
             transform.rotation = Quaternion.identity;
             transform.Rotate(0, 0, angles, Space.Self);
-            (transform as RectTransform).position = pos + offset;
+            transform.position = pos + offset;
             _animator.SetTrigger(type.ToString());
             if (_panningRoutineCheck != null)
             {

@@ -15,7 +15,7 @@ namespace ColorGarden.JsonBuilder
         [ContextMenu("Build Json")]
         public void Do()
         {
-            var json = JsonUtil.Deserialize<MapData>(_mapToBuild.text);
+            var mapData = JsonUtil.Deserialize<MapData>(_mapToBuild.text);
             JsonOutput output = new JsonOutput();
             output.AllBlocksForMap1 = new BlocksInMap[3]
             {
@@ -26,8 +26,8 @@ namespace ColorGarden.JsonBuilder
 
             output.AllLevelsBlocks = new List<BlocksInMap[]>();
             
-            var num = json._tiles.GetLength(0) * json._tiles.GetLength(1);
-            for (int i = 0; i < num; i++)
+            var tileCount = mapData._tiles.GetLength(0) * mapData._tiles.GetLength(1);
+            for (int i = 0; i < tileCount; i++)
             {
                 output.AllLevelsBlocks.Add(new BlocksInMap[3]
                 {
@@ -38,11 +38,11 @@ namespace ColorGarden.JsonBuilder
             }
             Debug.Log(output.AllLevelsBlocks.Count);
             
-            for (int x = 0; x < json._tiles.GetLength(0); x++)
+            for (int x = 0; x < mapData._tiles.GetLength(0); x++)
             {
-                for (int y = 0; y < json._tiles.GetLength(1); y++)
+                for (int y = 0; y < mapData._tiles.GetLength(1); y++)
                 {
-                    var curIndex = (x * json.Depth) + y;
+                    var curIndex = (x * mapData.Depth) + y;
                     
                     Debug.Log(curIndex);
                     output.AllLevelsBlocks[curIndex] = new BlocksInMap[3]
@@ -51,9 +51,9 @@ namespace ColorGarden.JsonBuilder
                         new BlocksInMap{Layer = 2}, 
                         new BlocksInMap{Layer = 3}, 
                     };
-                    var out0 = output.AllLevelsBlocks[curIndex];
+                    var tileBlocks = output.AllLevelsBlocks[curIndex];
                     
-                    var cells = json._tiles[x, y];
+                    var cells = mapData._tiles[x, y];
                     for (int l = 0; l < cells._blocks.GetLength(0); l++)
                     {
                         for (int w = 0; w < cells._blocks.GetLength(1); w++)
@@ -65,7 +65,7 @@ namespace ColorGarden.JsonBuilder
                                 if (b != null)
                                 {
                                     var bInMap = output.AllBlocksForMap1[w].Blocks;
-                                    var bOut = out0[w].Blocks;
+                                    var bOut = tileBlocks[w].Blocks;
                                     
                                     if (!bInMap.ContainsKey(b.Name))
                                     {
