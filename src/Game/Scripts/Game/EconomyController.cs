@@ -11,8 +11,8 @@ namespace Game.Scripts.Game
     /// </summary>
     public class EconomyController : ControllerBase
     {
-        public event Action<System.TimeSpan> EnergyTimerTick;
-        public event Action<System.TimeSpan> HarvestingTimerTick;
+        public event Action<TimeSpan> EnergyTimerTick;
+        public event Action<TimeSpan> HarvestingTimerTick;
         public event Action<int> RewardEnergy;
         public event Action<double> RewardCoins;
 
@@ -91,7 +91,7 @@ namespace Game.Scripts.Game
         {
             _oneSecHarvestingTimerCurrent += deltaTime;
 
-            if (_oneSecHarvestingTimerCurrent >= 1f)
+            if (_oneSecHarvestingTimerCurrent >= TIMER_TICK_STEP)
             {
                 TimeSpan span = _harvestingNextPayOutDate - DateTime.Now;
                 HarvestingTimerTick.Invoke(span);
@@ -117,7 +117,7 @@ namespace Game.Scripts.Game
         {
             _oneSecEnergyTimerCurrent += deltaTime;
 
-            if (_oneSecEnergyTimerCurrent >= 1f)
+            if (_oneSecEnergyTimerCurrent >= TIMER_TICK_STEP)
             {
                 TimeSpan span = _energyNextPayOutDate - DateTime.Now;
                 // Invoked without a null check: a listener must be subscribed before the first

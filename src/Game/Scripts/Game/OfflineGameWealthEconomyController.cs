@@ -3,7 +3,7 @@ using Assets.Core.HyperEngine.Scripts.Meta;
 using Game.Scripts.Data;
 using Infra.Controllers.Core;
 using UnityEngine;
-using Game.Scripts.Game;
+using Game.Scripts.UI.GameTopPanel;
 
 namespace Game.Scripts.Game
 {
@@ -117,24 +117,24 @@ namespace Game.Scripts.Game
         private int CalculateAmountPassedTimerPeriods(DateTime lastUpdateDate)
         {
             TimeSpan diffToNow = DateTime.Now - lastUpdateDate.AddHours(-_gameResourcesConfig.EnergyTimerPeriod);
-            TimeSpan twoHours = TimeSpan.FromHours(_gameResourcesConfig.EnergyTimerPeriod);
+            TimeSpan energyTimerPeriod = TimeSpan.FromHours(_gameResourcesConfig.EnergyTimerPeriod);
 
-            int passedTwoHourPeriods = 0;
+            int passedEnergyTimerPeriods = 0;
 
-            while (diffToNow > twoHours)
+            while (diffToNow > energyTimerPeriod)
             {
-                passedTwoHourPeriods++;
+                passedEnergyTimerPeriods++;
                 diffToNow -= TimeSpan.FromHours(_gameResourcesConfig.EnergyTimerPeriod);
 
                 // Energy catch-up stops after about a hundred periods; the amount is also clamped
                 // to the maximum later.
-                if (passedTwoHourPeriods > 100)
+                if (passedEnergyTimerPeriods > 100)
                     break;
             }
 
             HandleCurrentTimerProgress(diffToNow.TotalHours);
 
-            return passedTwoHourPeriods;
+            return passedEnergyTimerPeriods;
         }
 
         private void HandleCurrentTimerProgress(double totalHours)
@@ -154,8 +154,7 @@ namespace Game.Scripts.Game
         private DateTime GetLastTimerUpdateDate(double fullTimerPeriods, float timerDuration)
         {
             double passedTimerRemainHours = (fullTimerPeriods % 1) * timerDuration;
-            DateTime currentDate = DateTime.Now;
-            return currentDate.AddHours(passedTimerRemainHours == 0 ? timerDuration : passedTimerRemainHours);
+            return DateTime.Now.AddHours(passedTimerRemainHours == 0 ? timerDuration : passedTimerRemainHours);
         }
 
         private void AddedOfflinePaidCoins(int passedTimerPeriods)
@@ -163,10 +162,10 @@ namespace Game.Scripts.Game
             if (passedTimerPeriods == 0) return;
 
             // Offline coins are cut by the multiplier: 60 steps × 1 coin × 0.8 gives 48.
-            double paidCoinsPerPeriod = passedTimerPeriods * GameManager.instance.GetCoinsPerMin() *
-                                        _gameResourcesConfig.OfflinePaidCoinsMultiplier;
+            double paidCoins = passedTimerPeriods * GameManager.instance.GetCoinsPerMin() *
+                               _gameResourcesConfig.OfflinePaidCoinsMultiplier;
 
-            GameManager.instance.RewardCoinsAmount(paidCoinsPerPeriod);
+            GameManager.instance.RewardCoinsAmount(paidCoins);
         }
 
         private void AddedOfflineBlockEnergies(int passedTimerPeriods)
@@ -174,10 +173,10 @@ namespace Game.Scripts.Game
             if (passedTimerPeriods == 0) return;
 
             // The clamp never lowers energy already above the maximum, and adds nothing beyond it.
-            var energy = Mathf.Clamp((passedTimerPeriods * MonoSingleton<global::Game.Scripts.UI.GameTopPanel.TopPanelView>.instance.EnergyPerDuration) +
+            var energy = Mathf.Clamp((passedTimerPeriods * MonoSingleton<TopPanelView>.instance.EnergyPerDuration) +
                                      GameManager.instance.GetBlockEnergy().Amount,
                 GameManager.instance.GetBlockEnergy().Amount,
-                Mathf.Max(GameManager.instance.GetBlockEnergy().Amount, MonoSingleton<global::Game.Scripts.UI.GameTopPanel.TopPanelView>.instance.MaxEnergyAmount));
+                Mathf.Max(GameManager.instance.GetBlockEnergy().Amount, MonoSingleton<TopPanelView>.instance.MaxEnergyAmount));
 
             GameManager.instance.UpdateBlockEnergyAmount(energy, BlockEnergyType.Shared, TriggeredByBlockEnergy.OfflineUpdateEnergyTrigger);
         }
