@@ -30,8 +30,8 @@ namespace Game.Scripts.Data
         [Tooltip("During offline user don't get full paid coins amount")]
         public float OfflinePaidCoinsMultiplier = 0.8f;
         /// <summary>
-        /// Read by no code in this file set; the offline loop stops itself after about a thousand
-        /// coin periods instead.
+        /// Read by no code; the offline loop stops itself after about a thousand coin periods
+        /// instead.
         /// </summary>
         public int MaxOfflineHoursGainCap = 4;
 

@@ -18,14 +18,13 @@ namespace Game.Scripts.UI
             _inputPointA.Point = startFlyPlace;
             BesierPointInput pointB = StarInputs[starIndex];
 
-            var ataData = new AtoBDataExtended()
+            return new AtoBDataExtended()
             {
                 segment = AtoBUtiles.CalculateSegment(_inputPointA, pointB, Camera.main),
                 count = 1,
                 movingObject = _starObject,
                 motionData = _motionPreset == null ? null : _motionPreset.Data
             };
-            return ataData;
         }
 
         private System.Collections.Generic.List<BesierPointInput> StarInputs

@@ -14,17 +14,17 @@ namespace Game.Scripts.Utilities
 				return (value / 1000000000D).ToString("0.#") + "B";
 			}
 
-			if (value >= 1_00_000_000)
+			if (value >= 100_000_000)
 			{
 				return (value / 1000000D).ToString("#,0") + "M";
 			}
 
-			if (value >= 1_0_000_000)
+			if (value >= 10_000_000)
 			{
 				return (value / 1000000D).ToString("0.#") + " M";
 			}
 
-			if (value >= 1_00_000)
+			if (value >= 100_000)
 			{
 				return (value / 1000D).ToString("#,0") + "K";
 			}

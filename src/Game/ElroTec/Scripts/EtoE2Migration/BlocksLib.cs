@@ -25,8 +25,7 @@ namespace Game.ElroTec.Scripts.EtoE2Migration
             var fromJsonTransition = JsonUtil.Deserialize<FromJsonTransition>(FromJson.text);
             foreach (var block in fromJsonTransition._blocks)
             {
-                var b = block.Value;
-                BlockList.Add(b);
+                BlockList.Add(block.Value);
             }
         }
     }

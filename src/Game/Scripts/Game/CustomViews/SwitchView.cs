@@ -26,10 +26,9 @@ namespace Game.Scripts.Game.CustomViews
             // The setter only updates visuals; the slider position is the stored state.
             private set
             {
-                var val = value;
-                _fill.color = val ? Color.clear : _fillColor;
-                _offLabel.text = val ? "" : "off";
-                _onLabel.text = val ? "on" : "";
+                _fill.color = value ? Color.clear : _fillColor;
+                _offLabel.text = value ? "" : "off";
+                _onLabel.text = value ? "on" : "";
             }
         }
 

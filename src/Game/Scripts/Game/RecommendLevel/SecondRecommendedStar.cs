@@ -24,9 +24,8 @@ namespace Game.Scripts.Game.RecommendLevel
 
         public void CalculateRecommendedStars(int remainingBlocks)
         {
-            // The product is computed in int before widening to long when remainingBlocks is int
-            // and _decorationCost is long? No: int times long widens first, so the product is
-            // long. Example: 12 blocks at cost 50 give 600.
+            // int times long widens first, so the product is long. Example: 12 blocks at cost 50
+            // give 600.
             long spentCoins =remainingBlocks * _decorationCost ;
             // Strictly less: coins equal to the cost still yield one star. Zero remaining blocks
             // give 0 spent, so any positive coin balance recommends two.

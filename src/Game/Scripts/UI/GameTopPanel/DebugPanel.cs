@@ -90,11 +90,11 @@ namespace Game.Scripts.UI.GameTopPanel
         /// Each edit reports a state: an address that parses enables the proxy, while empty or
         /// invalid text disables it with IPAddress.None.
         /// </summary>
-        private void OnProxyTextChanged(string arg0)
+        private void OnProxyTextChanged(string text)
         {
-            if (!string.IsNullOrEmpty(arg0))
+            if (!string.IsNullOrEmpty(text))
             {
-                if (IPAddress.TryParse(arg0, out IPAddress address))
+                if (IPAddress.TryParse(text, out IPAddress address))
                 {
                     OnProxyStateChanged?.Invoke(true, address);
                     return;
