@@ -141,8 +141,8 @@ public class GameManager : HyperBehaviour<BELBERELConfig>, IGameManager
         }
     }
 
-    private void OnStarsPrizeReached(int stars, TileBlockView tile) {
-        GrantStars(stars, tile.transform);
+    private void OnStarsPrizeReached(int stars, TileBlockView block) {
+        GrantStars(stars, block.transform);
     }
 
     public void GrantStars(int stars, Transform origin)
@@ -469,7 +469,7 @@ public class GameManager : HyperBehaviour<BELBERELConfig>, IGameManager
     public void SaveBlockState(TileState state, TileBlockView block, int completedRows)
     {
         _gameModel.UserProgression.TilesPersistency.AddTile(state);
-        var coord = new Vector3Int(block.Coord.x, block.Coord.y, block.Coord.z);
+        var coord = block.Coord;
 
         if (!state.ContainsBlock(coord))
         {
